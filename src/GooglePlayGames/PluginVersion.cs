@@ -1,0 +1,26 @@
+/*
+ * Holds the plugin's version data as compile-time constants: several string keys, an integer form,
+ * a dotted version string, a minimum services version code and a dependency constraint. Nothing
+ * here runs; other code only reads these values.
+ */
+namespace GooglePlayGames
+{
+    /// <summary>
+    /// Plugin version.
+    /// </summary>
+    public class PluginVersion
+    {
+        public const string VersionKeyCPP = "00911";
+        public const string VersionKeyU5 = "00915";
+        public const string VersionKey27Patch = "00927a";
+        public const string VersionKeyJarResolver = "00928";
+        public const string VersionKeyNativeCRM = "00930";
+        public const string VersionKeyJNIStats = "00934";
+        public const string VersionKeyJarResolverDLL = "00935";
+        public const int VersionInt = 0x0936;
+        public const string VersionString = "0.9" + ".36";
+        public const string VersionKey = "00936";
+        public const int MinGmsCoreVersionCode = 8487000;
+        public const string PlayServicesVersionConstraint = "9+";
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Xml.Serialization;
+
+[System.Serializable]
+public class SpaceXML
+{
+	public int nebulaid;
+	public int bigstarsid;
+	public int starsid;
+	public int day;
+	public int currentplanet;
+	public int lastplanet;
+	public string sname;
+	public int[] planetsid=new int[6];
+	public int[] atmos=new int[6];
+	public int[] radiuses=new int[6];
+	public int[] tostars=new int[6];
+	public int[] periods=new int[6];
+	public int[] ground=new int[6];
+	public int[] mountains=new int[6];
+	public int[] clouds=new int[6];
+	public int[] sky=new int[6];
+	public int[] nightsky=new int[6];
+	public float[] pcolorsR=new float[6];
+	public float[] pcolorsG=new float[6];
+	public float[] pcolorsB=new float[6];
+	public float[] planetsizes=new float[6];
+	public float[] suncolors=new float[3];
+	public float[] pointsz=new float[6];
+	public float[] silas=new float[6];
+	public float[] percents=new float[6];
+	public string[] pnames=new string[6];
+}
+
+[System.Serializable]
+public class PlanetXML
+{public bool[] rbbcomplete=new bool[3];
+	public int[] rbbpercent=new int[3];
+	public int roboblocks;
+	public int robots;
+	public int drones;
+	public int solars;
+	public bool[] solarcomplete=new bool[5];
+	public int[] solarpercent=new int[5];
+	public int[] solarlvl=new int[5];
+	public bool[] ponicacomplete=new bool[3];
+	public int[] ponicapercent=new int[3];
+	public int day;
+	public int hour;
+	public int[] rlvl=new int[3];
+	public int[] dlvl=new int[3];
+	public int[] ponicalvl=new int[3];
+	public int[] ponicalife=new int[3];
+	public int ponicas;
+	public int[] woenergy=new int[3];
+	public int o2st;
+	public bool o2stcomplete;
+	public int o2stpercent;
+	public int o2stlvl;
+	public int sstation;
+	public bool sstationcomplete;
+	public int sstationpercent;
+	public int sstationlvl;
+	public float metal;
+	public float organic;
+	public float fuel;
+	public float o2;
+	public float o2balloon;
+	public float golod;
+	public float sleep;
+	public float crazy;
+	public float energy;
+	public float learn1;
+	public float learn2;
+	public float learn3;
+	public int noneat;
+	public int nonsleep;
+	public bool shipcomplete;
+	public int shipcargo;
+	public int shipengine;
+	public int shiptank;
+	public int shiphyper;
+	public int shipmetal;
+	public int shiptotalmetal;
+	public string[] rstate=new string[3];
+	public string[] dstate=new string[3];
+	public int score;
+	public int highscore;
+	public bool newrecord;
+	public bool ach1complete;
+	public bool ach2complete;
+	public bool ach3complete;
+	public bool ach4complete;
+	public bool ach5complete;
+	public bool ach1sent;
+	public bool ach2sent;
+	public bool ach3sent;
+	public bool ach4sent;
+	public bool ach5sent;
+	public float percent;
+	public float[] addmetal=new float[3];
+	public float[] addorganic=new float[3];
+	public float[] addfuel=new float[3];
+	public int[] rcharge=new int[3];
+	public int[] dcharge=new int[3];
+}
