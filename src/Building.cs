@@ -99,8 +99,8 @@ public class Building : MonoBehaviour
 			onplanet.planetxml.dstate[buildid] = "ready";
 			onplanet.planetxml.rlvl[buildid] = 1;
 			onplanet.planetxml.dlvl[buildid] = 1;
-			onplanet.planetxml.rcharge[buildid] = 12f; // запасено на базе
-			onplanet.planetxml.dcharge[buildid] = 6f; // запасено в дроне
+			onplanet.planetxml.rcharge[buildid] = 12; // запасено на базе
+			onplanet.planetxml.dcharge[buildid] = 6; // запасено в дроне
 			GameObject blocknow = Instantiate(roboblock, gameObject.transform.position, gameObject.transform.rotation);
 			blocknow.GetComponentInChildren<DroneMoves>().droneid = buildid;
 			blocknow.GetComponentInChildren<RobotMoves>().robotid = buildid;

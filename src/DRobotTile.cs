@@ -53,7 +53,7 @@ public class DRobotTile : MonoBehaviour
 				lvl.text = onplanet.locale.langdata[49] + ": " + onplanet.planetxml.rlvl[machineid];
 				// The charge is shown against a capacity of level + 11. For example, a level 1
 				// robot with rcharge 12 shows 12 / 12 × 100 = 100 %, and with 6 it shows 50 %.
-				charge.text = onplanet.locale.langdata[50] + ": " + Math.Round(onplanet.planetxml.rcharge[machineid] / (onplanet.planetxml.rlvl[machineid] + 11) * 100, 0) + " %";
+				charge.text = onplanet.locale.langdata[50] + ": " + Math.Round(onplanet.planetxml.rcharge[machineid] / (float) (onplanet.planetxml.rlvl[machineid] + 11) * 100, 0) + " %";
 				pic.sprite = Resources.Load<Sprite>("roboticon");
 				workbutton.GetComponentInChildren<Text>().text = onplanet.locale.langdata[51];
 				homebutton.GetComponentInChildren<Text>().text = onplanet.locale.langdata[52];
@@ -88,7 +88,7 @@ public class DRobotTile : MonoBehaviour
 				lvl.text = onplanet.locale.langdata[49] + ": " + onplanet.planetxml.dlvl[machineid];
 				// Drones use a capacity of level + 5. So a level 1 drone with dcharge 6 shows 100
 				// %, and a level 2 drone with 6 shows 86 % after 85.7 is rounded.
-				charge.text = onplanet.locale.langdata[50] + ": " + Math.Round(onplanet.planetxml.dcharge[machineid] / (onplanet.planetxml.dlvl[machineid] + 5) * 100, 0) + " %";
+				charge.text = onplanet.locale.langdata[50] + ": " + Math.Round(onplanet.planetxml.dcharge[machineid] / (float) (onplanet.planetxml.dlvl[machineid] + 5) * 100, 0) + " %";
 				pic.sprite = Resources.Load<Sprite>("droneicon");
 				workbutton.GetComponentInChildren<Text>().text = onplanet.locale.langdata[51];
 				homebutton.GetComponentInChildren<Text>().text = onplanet.locale.langdata[52];
@@ -129,7 +129,7 @@ public class DRobotTile : MonoBehaviour
 			}
 			// This must use the same formula as Start, or the shown value shifts once the first
 			// frame runs.
-			charge.text = onplanet.locale.langdata[50] + ": " + Math.Round(onplanet.planetxml.rcharge[machineid] / (onplanet.planetxml.rlvl[machineid] + 11) * 100, 0) + " %";
+			charge.text = onplanet.locale.langdata[50] + ": " + Math.Round(onplanet.planetxml.rcharge[machineid] / (float) (onplanet.planetxml.rlvl[machineid] + 11) * 100, 0) + " %";
 			break;
 			case "Drone":
 			switch (onplanet.planetxml.dstate[machineid])
@@ -150,7 +150,7 @@ public class DRobotTile : MonoBehaviour
 					state.text = onplanet.locale.langdata[43] + ": " + onplanet.locale.langdata[48];
 					break;
 			}
-			charge.text = onplanet.locale.langdata[50] + ": " + Math.Round(onplanet.planetxml.dcharge[machineid] / (onplanet.planetxml.dlvl[machineid] + 5) * 100, 0) + " %";
+			charge.text = onplanet.locale.langdata[50] + ": " + Math.Round(onplanet.planetxml.dcharge[machineid] / (float) (onplanet.planetxml.dlvl[machineid] + 5) * 100, 0) + " %";
 			break;
 	}
 		}
