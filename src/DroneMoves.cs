@@ -113,6 +113,7 @@ public class DroneMoves : MonoBehaviour {
 	// обработка данных при загрузке
 	public void LoadState(string startstate, int startcharge){
 		battery = lvl + 5;
+		speedkoeff = 0.8f + lvl * 0.2f;
 		charge = battery - startcharge;
 		switch (startstate) {
 		case "charge":

@@ -28,7 +28,7 @@ public class GameOver : MonoBehaviour {
 	public Material tempMaterial;
 	public string ScreenshotName = "screenshot.png";
 	private int groundid, mountainsid, cloudsid, skyid, i, tempscore, n;
-	private bool rus;
+	public bool rus, home = true; // home false: a death on a planet, without the bonus and achievement for getting home
 	private WaitForSeconds wait1 = new WaitForSeconds(1f);
 	private WaitForSeconds wait2 = new WaitForSeconds(2f);
 	private WaitForSeconds wait25 = new WaitForSeconds(2.5f);
@@ -66,19 +66,19 @@ public class GameOver : MonoBehaviour {
 
 		//Graph on screen
 
-		groundid = spacexml.ground [spacexml.lastplanet] + 1;
+		groundid = spacexml.ground [spacexml.currentplanet] + 1;
 		ground.sprite = Resources.Load<Sprite> ("OnPlanet/ground" + groundid);
-		ground.color = new Color (spacexml.pcolorsR [spacexml.lastplanet], spacexml.pcolorsG [spacexml.lastplanet], spacexml.pcolorsB [spacexml.lastplanet], 1f);
+		ground.color = new Color (spacexml.pcolorsR [spacexml.currentplanet], spacexml.pcolorsG [spacexml.currentplanet], spacexml.pcolorsB [spacexml.currentplanet], 1f);
 
-		mountainsid = spacexml.mountains [spacexml.lastplanet] + 1;
+		mountainsid = spacexml.mountains [spacexml.currentplanet] + 1;
 		mountains.sprite = Resources.Load<Sprite> ("OnPlanet/mountains" + mountainsid);
-		mountains.color = new Color (spacexml.pcolorsR [spacexml.lastplanet], spacexml.pcolorsG [spacexml.lastplanet], spacexml.pcolorsB [spacexml.lastplanet], 1f);
+		mountains.color = new Color (spacexml.pcolorsR [spacexml.currentplanet], spacexml.pcolorsG [spacexml.currentplanet], spacexml.pcolorsB [spacexml.currentplanet], 1f);
 
-		cloudsid = spacexml.clouds [spacexml.lastplanet] + 1;
+		cloudsid = spacexml.clouds [spacexml.currentplanet] + 1;
 		clouds.sprite = Resources.Load<Sprite> ("OnPlanet/clouds" + cloudsid);
 		clouds2.sprite = Resources.Load<Sprite> ("OnPlanet/clouds" + cloudsid);
 
-		skyid = spacexml.sky [spacexml.lastplanet] + 1;
+		skyid = spacexml.sky [spacexml.currentplanet] + 1;
 		sky.sprite = Resources.Load<Sprite> ("OnPlanet/sky" + skyid);
 
 		// Загрузка XML планеты
@@ -249,7 +249,7 @@ public class GameOver : MonoBehaviour {
 			}
 		}
 
-		if ((completed == 6) & planetxml.shipcomplete & (planetxml.shipmetal >= planetxml.shiptotalmetal)) {
+		if (home & (completed == 6) & planetxml.shipcomplete & (planetxml.shipmetal >= planetxml.shiptotalmetal)) {
 			tempscore += 50000; 
 			tempscore += Mathf.RoundToInt (5000000 / planetxml.day); 
 		}
@@ -292,7 +292,7 @@ public class GameOver : MonoBehaviour {
 		gameovercanvas.enabled = true;
 
 		//Ачивка
-		if (!planetxml.ach1complete) {
+		if (home & !planetxml.ach1complete) {
 			planetxml.ach1complete = true;
 		}
 

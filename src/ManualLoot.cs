@@ -87,7 +87,7 @@ public class ManualLoot : MonoBehaviour {
 
 
 					laststate1 = "nothing";
-					float f = Random.Range(50f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1), 10f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1));
+					float f = Random.Range(50f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1), 100f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1));
 					if (f + csize1 > cmaxsize1) f = cmaxsize1 - csize1;
 					state1.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(f) + " " + onplanet.locale.langdata [39] + ". " + onplanet.locale.langdata [59];
 					onplanet.planetxml.addorganic [0] += f;
@@ -256,7 +256,7 @@ public class ManualLoot : MonoBehaviour {
 
 
 					laststate2 = "nothing";
-					float m = Random.Range(30f * (onplanet.spacexml.currentplanet + 1) / 5, 10f * (onplanet.spacexml.currentplanet + 1) / 2);
+					float m = Random.Range(30f * (onplanet.spacexml.currentplanet + 1) / 5, 30f * (onplanet.spacexml.currentplanet + 1) / 2);
 					if (m + csize2 > cmaxsize2) m = cmaxsize2 - csize2;
 					state2.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(m) + " " + onplanet.locale.langdata [60] + ". " + onplanet.locale.langdata [59];
 					onplanet.planetxml.addfuel [1] += m;
@@ -398,7 +398,7 @@ public class ManualLoot : MonoBehaviour {
 				else if (laststate3 == "fuel" & yes3.isOn) {
 
 					laststate3 = "nothing";
-					float m = Random.Range(30f * (onplanet.spacexml.currentplanet + 1) / 5, 10f * (onplanet.spacexml.currentplanet + 1) / 2);
+					float m = Random.Range(30f * (onplanet.spacexml.currentplanet + 1) / 5, 30f * (onplanet.spacexml.currentplanet + 1) / 2);
 					if (m + csize3 > cmaxsize3) m = cmaxsize3 - csize3;
 					state3.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(m) + " " + onplanet.locale.langdata [60] + ". " + onplanet.locale.langdata [59];
 					onplanet.planetxml.addfuel [2] += m;

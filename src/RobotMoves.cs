@@ -93,6 +93,7 @@ public class RobotMoves : MonoBehaviour {
 
 	public void LoadState(string startstate, int startcharge) {
 		battery = lvl + 11;
+		speedkoeff = 0.8f + lvl * 0.2f;
 		charge = battery - startcharge;
 		switch (startstate) {
 		case "charge":

@@ -35,6 +35,19 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.kept = true;
 		}
 
+		/// <summary>The components of that type on the scene's active objects and the kept ones.</summary>
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			List<T> list = new List<T>();
+			foreach (GameObject g in Engine.Active()) list.AddRange(g.GetComponents<T>());
+			return list.ToArray();
+		}
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			T[] all = FindObjectsOfType<T>();
+			return all.Length > 0 ? all[0] : null;
+		}
+
 		public static T Instantiate<T>(T original) where T : Object { return Copy(original, null, false, default(Vector3), default(Quaternion)); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Copy(original, parent, false, default(Vector3), default(Quaternion)); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Copy(original, null, true, position, rotation); }
@@ -87,7 +100,7 @@ namespace UnityEngine
 			foreach (Transform child in s.children)
 			{
 				GameObject cc = CopyObject(child.gameObject, map);
-				cc.transform.parent = t;
+				cc.transform.parentt = t;
 				t.children.Add(cc.transform);
 			}
 			return copy;
@@ -177,6 +190,12 @@ namespace UnityEngine
 		{
 			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
+		}
+		public T[] GetComponents<T>()
+		{
+			List<T> list = new List<T>();
+			foreach (Component c in components) if (c is T t && !c.destroyed) list.Add(t);
+			return list.ToArray();
 		}
 		public T GetComponentInChildren<T>()
 		{
