@@ -1,8 +1,4 @@
 using System;
-using System.IO;
-using System.Security.Cryptography;
-using System.Text;
-using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -23,18 +19,6 @@ public class MapTests
 	{
 		Engine.Load(1);
 		s.Run("frames 1");
-	}
-
-	/// <summary>Changes a save in the game's format (as Session.Read reads it).</summary>
-	static void Change<T>(Session s, string file, Action<T> change)
-	{
-		T value = s.Read<T>(file);
-		change(value);
-		DES des = DES.Create();
-		des.Key = des.IV = Encoding.ASCII.GetBytes("CHANGEME");
-		using (FileStream fs = File.Create(Path.Combine(s.folder, file)))
-		using (CryptoStream cs = new CryptoStream(fs, des.CreateEncryptor(), CryptoStreamMode.Write))
-			new XmlSerializer(typeof(T)).Serialize(cs, value);
 	}
 
 	/// <summary>A finished ship (2 holds, 4 engines, 2 tanks) and 4000 fuel on the new game's planet.</summary>
@@ -102,8 +86,8 @@ public class MapTests
 	{
 		using var s = Open();
 		Vector3 position = Map.planets[5].transform.position;
-		Change<SpaceXML>(s, "Space.rs", x => x.percents = new float[] { 100, 100, 100, 100, 100, 100 });
-		Change<PlanetXML>(s, "Planet.rs", p => p.fuel = 321);
+		s.Change<SpaceXML>("Space.rs", x => x.percents = new float[] { 100, 100, 100, 100, 100, 100 });
+		s.Change<PlanetXML>("Planet.rs", p => p.fuel = 321);
 		Reopen(s);
 		SpaceXML space = s.Read<SpaceXML>("Space.rs");
 
@@ -124,7 +108,7 @@ public class MapTests
 	public void PlanetPanelShowsRangesUntilExploredAndDetectBlinks()
 	{
 		using var s = Open();
-		Change<SpaceXML>(s, "Space.rs", x => x.percents[0] = 100);
+		s.Change<SpaceXML>("Space.rs", x => x.percents[0] = 100);
 		Reopen(s);
 		SpaceXML x = s.Read<SpaceXML>("Space.rs");
 
@@ -155,7 +139,7 @@ public class MapTests
 	public void GoalsPanelCountsGoalsAndFliesHomeWhenAllAreMet()
 	{
 		using var s = Open();
-		Change<SpaceXML>(s, "Space.rs", x => x.percents = new float[] { 100, 100, 100, 100, 100, 0 });
+		s.Change<SpaceXML>("Space.rs", x => x.percents = new float[] { 100, 100, 100, 100, 100, 0 });
 		Reopen(s);
 		string goals = s.Run("call SpaceMap OpenComplete\nshow");
 		Assert.Contains("text task1: 1. Investigate all planets - (5/6)", goals);
@@ -163,8 +147,8 @@ public class MapTests
 		Assert.Contains("text task3: 3. Build a hyperdrive - (0/1)", goals);
 		Assert.False(Map.completebutton.enabled);
 
-		Change<SpaceXML>(s, "Space.rs", x => x.percents[5] = 100);
-		Change<PlanetXML>(s, "Planet.rs", p => { Ship(p); p.shiphyper = 1; });
+		s.Change<SpaceXML>("Space.rs", x => x.percents[5] = 100);
+		s.Change<PlanetXML>("Planet.rs", p => { Ship(p); p.shiphyper = 1; });
 		Reopen(s);
 		goals = s.Run("call SpaceMap OpenComplete\nshow");
 		Assert.Contains("(6/6)", goals);
@@ -179,7 +163,7 @@ public class MapTests
 	{
 		using var s = Open();
 		int from = s.Read<SpaceXML>("Space.rs").currentplanet, to = from - 1;
-		Change<PlanetXML>(s, "Planet.rs", p => { Ship(p); p.solars = 2; p.solarcomplete[0] = p.solarcomplete[1] = true; });
+		s.Change<PlanetXML>("Planet.rs", p => { Ship(p); p.solars = 2; p.solarcomplete[0] = p.solarcomplete[1] = true; });
 		Reopen(s);
 
 		string cargo = s.Run("call SpaceMap OpenPlanet " + to + "\nclick cargobutton\ncall SpaceMap BuildsMinus solar\ndown MetalMinus\nup MetalMinus\nshow");
@@ -213,7 +197,7 @@ public class MapTests
 	{
 		using var s = Open();
 		int to = s.Read<SpaceXML>("Space.rs").currentplanet - 1;
-		Change<PlanetXML>(s, "Planet.rs", p => { Ship(p); p.shipcomplete = complete; p.shipmetal = metal; p.fuel = fuel; p.shipcargo = holds; });
+		s.Change<PlanetXML>("Planet.rs", p => { Ship(p); p.shipcomplete = complete; p.shipmetal = metal; p.fuel = fuel; p.shipcargo = holds; });
 		Reopen(s);
 		s.Run("call SpaceMap OpenPlanet " + to + "\nclick cargobutton");
 		Assert.False(Map.flightbutton.enabled);
@@ -225,7 +209,7 @@ public class MapTests
 	{
 		using var s = Open();
 		int to = s.Read<SpaceXML>("Space.rs").currentplanet - 1;
-		Change<PlanetXML>(s, "Planet.rs", p => { Ship(p); p.fuel = 6000; });
+		s.Change<PlanetXML>("Planet.rs", p => { Ship(p); p.fuel = 6000; });
 		Reopen(s);
 		string cargo = s.Run("call SpaceMap OpenPlanet " + to + "\nclick cargobutton\nshow");
 		Assert.Contains("text fuel: 5000/6000", cargo);

@@ -33,11 +33,32 @@ public class Session : IDisposable
 	/// <summary>Reads a save (Planet.rs as PlanetXML, Space.rs as SpaceXML) in the game's save format.</summary>
 	public T Read<T>(string file)
 	{
+		using (FileStream fs = File.OpenRead(Path.Combine(folder, file)))
+		using (CryptoStream cs = new CryptoStream(fs, Des().CreateDecryptor(), CryptoStreamMode.Read))
+			return (T)new XmlSerializer(typeof(T)).Deserialize(cs);
+	}
+
+	/// <summary>Writes a save the way the game does.</summary>
+	public void Write<T>(string file, T save)
+	{
+		using (FileStream fs = File.Create(Path.Combine(folder, file)))
+		using (CryptoStream cs = new CryptoStream(fs, Des().CreateEncryptor(), CryptoStreamMode.Write))
+			new XmlSerializer(typeof(T)).Serialize(cs, save);
+	}
+
+	/// <summary>Reads a save, changes it and writes it back.</summary>
+	public void Change<T>(string file, Action<T> change)
+	{
+		T save = Read<T>(file);
+		change(save);
+		Write(file, save);
+	}
+
+	static DES Des()
+	{
 		DES des = DES.Create();
 		des.Key = des.IV = Encoding.ASCII.GetBytes("CHANGEME");
-		using (FileStream fs = File.OpenRead(Path.Combine(folder, file)))
-		using (CryptoStream cs = new CryptoStream(fs, des.CreateDecryptor(), CryptoStreamMode.Read))
-			return (T)new XmlSerializer(typeof(T)).Deserialize(cs);
+		return des;
 	}
 
 	public void Dispose()

@@ -1,7 +1,3 @@
-using System.IO;
-using System.Security.Cryptography;
-using System.Text;
-using System.Xml.Serialization;
 using UnityEngine;
 using Xunit;
 
@@ -21,18 +17,8 @@ public class ShipTests
 		planet.shiphyper = 1;
 		planet.shipmetal = 3000;
 		planet.shiptotalmetal = 4000;
-		Write(s, "Planet.rs", planet);
+		s.Write("Planet.rs", planet);
 		return planet;
-	}
-
-	/// <summary>Writes a save the way the game does.</summary>
-	static void Write<T>(Session s, string file, T save)
-	{
-		DES des = DES.Create();
-		des.Key = des.IV = Encoding.ASCII.GetBytes("CHANGEME");
-		using (FileStream fs = File.Create(Path.Combine(s.folder, file)))
-		using (CryptoStream cs = new CryptoStream(fs, des.CreateEncryptor(), CryptoStreamMode.Write))
-			new XmlSerializer(typeof(T)).Serialize(cs, save);
 	}
 
 	/// <summary>Runs frames until scene `to` is up; gives the scenes passed on the way.</summary>
@@ -105,8 +91,8 @@ public class ShipTests
 		SpaceXML space = new SpaceXML();
 		for (int i = 0; i < 6; i++) space.percents[i] = 100f;
 		space.percents[5] = percent;
-		Write(s, "Space.rs", space);
-		Write(s, "Planet.rs", planet);
+		s.Write("Space.rs", space);
+		s.Write("Planet.rs", planet);
 		PlayerPrefs.SetString("Lang", lang);
 		Engine.Load(7);
 		s.Run("frames 1\ncall GameOver GameEnd");
