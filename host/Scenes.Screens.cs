@@ -8,14 +8,13 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	// Buttons named after Tutorial2's fields (bcraft opens the menu, bpause, bmap, ...); the panels are closed until one opens them.
+	// Buttons: Tutorial2's (bcraft opens the menu, bclose, bpause, bmap, ...), create<kind>, and pause's resume, quit, sounds, music; panels closed until opened.
 	static void PlanetScreens(OnPlanet onplanet)
 	{
 		PlayerMoves player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerMoves>();
 		TranslatePlanet locale = onplanet.locale;
 		Transform ui = Make<Canvas>("uicanv").transform;
 
-		// The buildings menu: CRAFTING's buttons, the pages OnPlanet.Menu fills, SYNTHESIS (Exchange).
 		Canvas menu = Panel("menucanv", ui);
 		Transform craft = Make("craftpage", menu.transform).transform;
 		foreach (string b in new[] { "Roboblock", "Solar", "Ponica", "O2station", "Synthstation" })
@@ -37,7 +36,6 @@ public static partial class Scenes
 		exchange.o23 = Zero("o23", exchange.transform);
 		exchange.fuel3 = Zero("fuel3", exchange.transform);
 
-		// The tiles: their buttons carry the label the scripts write; an upgrade tile shows level 1 only.
 		UpgradeTile upgrade = Engine.Prefab("UpgradeTile").AddComponent<UpgradeTile>();
 		upgrade.upgradebutton = MakeButton("upgradebutton", upgrade.transform, "upgradetext", null);
 		upgrade.lvl2 = Off(Make<Image>("lvl2", upgrade.transform));
@@ -56,7 +54,6 @@ public static partial class Scenes
 		onplanet.disastile = disas.gameObject;
 		onplanet.iptile = progress.gameObject;
 
-		// Pause with the sound and music switches.
 		onplanet.pausecanvas = Panel("pausecanvas", ui);
 		Transform pause = onplanet.pausecanvas.transform;
 		locale.ptitle = Make<Text>("ptitle", pause);
@@ -65,7 +62,6 @@ public static partial class Scenes
 		onplanet.soundtext = MakeButton("sounds", pause, "soundtext", () => onplanet.Switch("Sound")).GetComponentInChildren<Text>();
 		onplanet.musictext = MakeButton("music", pause, "musictext", () => onplanet.Switch("Music")).GetComponentInChildren<Text>();
 
-		// The panels, each on its own canvas.
 		Science science = Panel("learncanv", ui).gameObject.AddComponent<Science>();
 		science.learncanv = science.GetComponent<Canvas>();
 		science.onplanet = onplanet;
@@ -84,7 +80,6 @@ public static partial class Scenes
 		ads.awardbutton = MakeButton("awardbutton", ads.transform, "awardtext", ads.AdsWarning).gameObject;
 		ads.awardbutton.SetActive(false);
 
-		// Tutorial2 (OnPlanet.Start starts it on a new game): its buttons, and its hints hidden until the tutorial shows them.
 		Tutorial2 tutorial = Make<Tutorial2>("Tutorial2", ui);
 		tutorial.enabled = false;
 		tutorial.bcraft = MakeButton("bcraft", ui, null, () => { menu.enabled = true; onplanet.Menu(); });

@@ -109,6 +109,4 @@ public static partial class Scenes
 		story.shadow = Make<SpriteRenderer>("shadow", story.transform).gameObject;
 		story.tempMaterial = new Material { color = new Color(0f, 0f, 0f, 0f) };
 	}
-
-	static void OnPlanetScene() { }
 }

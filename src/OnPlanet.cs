@@ -171,6 +171,12 @@ public class OnPlanet : MonoBehaviour
 		planetxml.golod = Mathf.Clamp(planetxml.golod, 0f, 100f);
 		planetxml.sleep = Mathf.Clamp(planetxml.sleep, 0f, 100f);
 		planetxml.crazy = Mathf.Clamp(planetxml.crazy, 0f, 100f);
+		// A hungry, sleepy or mad astronaut refuses work: none is done this hour (learning, building, the ship).
+		if ((planetxml.golod >= 100f || planetxml.sleep >= 100f || planetxml.crazy >= 100f) && action != "Eat" && action != "Sleep" && action != "Fun" && action != "None")
+		{
+			player.Cancel();
+			action = player.actionname;
+		}
 		// Oxygen: inside the module he breathes 0.5 c.m. of the base's an hour and the suit is
 		// refilled; outside, or with the base empty, the suit loses 5 % an hour (18 hours to 10 %).
 		if (player.transform.position.x < 2.53f && o2 >= 0.5f)
@@ -205,11 +211,6 @@ public class OnPlanet : MonoBehaviour
 		// Last, as a building finished now must not get this hour before its Start.
 		foreach (Building x in FindObjectsOfType<Building>()) x.NextHour();
 		foreach (Disas x in FindObjectsOfType<Disas>()) x.NextHour();
-		action = player.actionname;
-		if ((planetxml.golod >= 100f || planetxml.sleep >= 100f || planetxml.crazy >= 100f) && action != "Eat" && action != "Sleep" && action != "Fun" && action != "None")
-		{
-			player.Cancel();
-		}
 		if (planetxml.o2balloon <= 0f) player.Death(locale.langdata[34]);
 		else if (planetxml.noneat >= 48) player.Death(locale.langdata[35]);
 		else if (planetxml.o2balloon < 10f) player.GoO2();

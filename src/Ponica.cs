@@ -106,6 +106,7 @@ public class Ponica : MonoBehaviour
 				life = 0;
 				state = 0;
 				gameObject.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("ponica0");
+				onplanet.planetxml.ponicalife[id] = life;
 				onplanet.planetxml.woenergy[id] = woenergy;
 			}
 			else
