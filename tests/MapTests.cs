@@ -6,21 +6,6 @@ using Xunit;
 /// <summary>The star system's map (scene 1): its saves, panels, cargo and flights.</summary>
 public class MapTests
 {
-	/// <summary>A new game from the menu, then the map's first open.</summary>
-	static Session Open()
-	{
-		Session s = new Session();
-		s.Run("call MainMenu ClearDataYes");
-		Reopen(s);
-		return s;
-	}
-
-	static void Reopen(Session s)
-	{
-		Engine.Load(1);
-		s.Run("frames 1");
-	}
-
 	/// <summary>A finished ship (2 holds, 4 engines, 2 tanks) and 4000 fuel on the new game's planet.</summary>
 	static void Ship(PlanetXML p)
 	{
@@ -47,7 +32,7 @@ public class MapTests
 	[Fact]
 	public void FirstOpenGeneratesSavesRunsTutorialAndLands()
 	{
-		using var s = Open();
+		using var s = Session.NewGame();
 		SpaceXML space = s.Read<SpaceXML>("Space.rs");
 		Assert.Equal(1, space.day);
 		Assert.InRange(space.currentplanet, 3, 4);
@@ -69,14 +54,14 @@ public class MapTests
 	[Fact]
 	public void SkippingTheTutorialGoesToThePlanet()
 	{
-		using var s = Open();
+		using var s = Session.NewGame();
 		Assert.Contains("scene 2 OnPlanet", Landed(s, "call SpaceMap CloseTutorial"));
 	}
 
 	[Fact]
 	public void FirstOpenOpensOnlyTheCurrentPlanet()
 	{
-		using var s = Open();
+		using var s = Session.NewGame();
 		int other = s.Read<SpaceXML>("Space.rs").currentplanet - 1;
 		Assert.Contains("canvas iplanetcanv off", s.Run("call SpaceMap OpenPlanet " + other + "\nshow"));
 	}
@@ -84,11 +69,11 @@ public class MapTests
 	[Fact]
 	public void LaterOpenShowsTheSavedSystemAndPlanet()
 	{
-		using var s = Open();
+		using var s = Session.NewGame();
 		Vector3 position = Map.planets[5].transform.position;
 		s.Change<SpaceXML>("Space.rs", x => x.percents = new float[] { 100, 100, 100, 100, 100, 100 });
 		s.Change<PlanetXML>("Planet.rs", p => p.fuel = 321);
-		Reopen(s);
+		s.Open(1);
 		SpaceXML space = s.Read<SpaceXML>("Space.rs");
 
 		string shown = s.Run("show");
@@ -107,9 +92,9 @@ public class MapTests
 	[Fact]
 	public void PlanetPanelShowsRangesUntilExploredAndDetectBlinks()
 	{
-		using var s = Open();
+		using var s = Session.NewGame();
 		s.Change<SpaceXML>("Space.rs", x => x.percents[0] = 100);
-		Reopen(s);
+		s.Open(1);
 		SpaceXML x = s.Read<SpaceXML>("Space.rs");
 
 		string shown = s.Run("call SpaceMap OpenPlanet 1\nshow");
@@ -138,9 +123,9 @@ public class MapTests
 	[Fact]
 	public void GoalsPanelCountsGoalsAndFliesHomeWhenAllAreMet()
 	{
-		using var s = Open();
+		using var s = Session.NewGame();
 		s.Change<SpaceXML>("Space.rs", x => x.percents = new float[] { 100, 100, 100, 100, 100, 0 });
-		Reopen(s);
+		s.Open(1);
 		string goals = s.Run("call SpaceMap OpenComplete\nshow");
 		Assert.Contains("text task1: 1. Investigate all planets - (5/6)", goals);
 		Assert.Contains("text task2: 2. Build a spacecraft - (0/1)", goals);
@@ -149,7 +134,7 @@ public class MapTests
 
 		s.Change<SpaceXML>("Space.rs", x => x.percents[5] = 100);
 		s.Change<PlanetXML>("Planet.rs", p => { Ship(p); p.shiphyper = 1; });
-		Reopen(s);
+		s.Open(1);
 		goals = s.Run("call SpaceMap OpenComplete\nshow");
 		Assert.Contains("(6/6)", goals);
 		Assert.Contains("text task3: 3. Build a hyperdrive - (1/1)", goals);
@@ -161,10 +146,10 @@ public class MapTests
 	[Fact]
 	public void CargoIsLoadedAndTheShipFliesToThePlanet()
 	{
-		using var s = Open();
+		using var s = Session.NewGame();
 		int from = s.Read<SpaceXML>("Space.rs").currentplanet, to = from - 1;
 		s.Change<PlanetXML>("Planet.rs", p => { Ship(p); p.solars = 2; p.solarcomplete[0] = p.solarcomplete[1] = true; });
-		Reopen(s);
+		s.Open(1);
 
 		string cargo = s.Run("call SpaceMap OpenPlanet " + to + "\nclick cargobutton\ncall SpaceMap BuildsMinus solar\ndown MetalMinus\nup MetalMinus\nshow");
 		Assert.Contains("canvas cargocanv on", cargo);
@@ -195,10 +180,10 @@ public class MapTests
 	[InlineData(true, 1000, 4000, 0, "totalcargo")]
 	public void FlightIsRefusedWithoutAFinishedShipFuelOrRoom(bool complete, int metal, int fuel, int holds, string red)
 	{
-		using var s = Open();
+		using var s = Session.NewGame();
 		int to = s.Read<SpaceXML>("Space.rs").currentplanet - 1;
 		s.Change<PlanetXML>("Planet.rs", p => { Ship(p); p.shipcomplete = complete; p.shipmetal = metal; p.fuel = fuel; p.shipcargo = holds; });
-		Reopen(s);
+		s.Open(1);
 		s.Run("call SpaceMap OpenPlanet " + to + "\nclick cargobutton");
 		Assert.False(Map.flightbutton.enabled);
 		if (red != null) Assert.Equal(Color.red, GameObject.Find(red).GetComponent<Text>().color);
@@ -207,10 +192,10 @@ public class MapTests
 	[Fact]
 	public void FuelBeyondTheTanksRefusesTheFlight()
 	{
-		using var s = Open();
+		using var s = Session.NewGame();
 		int to = s.Read<SpaceXML>("Space.rs").currentplanet - 1;
 		s.Change<PlanetXML>("Planet.rs", p => { Ship(p); p.fuel = 6000; });
-		Reopen(s);
+		s.Open(1);
 		string cargo = s.Run("call SpaceMap OpenPlanet " + to + "\nclick cargobutton\nshow");
 		Assert.Contains("text fuel: 5000/6000", cargo);
 		Assert.True(Map.flightbutton.enabled);
@@ -222,7 +207,7 @@ public class MapTests
 	[Fact]
 	public void ReGenerateMapMakesAndSavesANewSystem()
 	{
-		using var s = Open();
+		using var s = Session.NewGame();
 		SpaceXML old = s.Read<SpaceXML>("Space.rs");
 		s.Run("call SpaceMap ReGenerateMap\nframes 1");
 		SpaceXML now = s.Read<SpaceXML>("Space.rs");
@@ -235,7 +220,7 @@ public class MapTests
 	[Fact]
 	public void NextDayMovesThePlanets()
 	{
-		using var s = Open();
+		using var s = Session.NewGame();
 		Vector3 before = Map.planets[0].transform.position;
 		Assert.Contains("text daystext: Day: 2", s.Run("call SpaceMap NextDay\nshow"));
 		Assert.NotEqual(before, Map.planets[0].transform.position);

@@ -5,37 +5,6 @@ using Xunit;
 /// <summary>The planet (scene 2): its save, the hours of each action, buildings, robots, drones, game over, the camera.</summary>
 public class PlanetTests
 {
-	/// <summary>A new game from the menu, the map's Space.rs, then the planet on that save changed.</summary>
-	static Session Planet(Action<PlanetXML> change)
-	{
-		Session s = new Session();
-		s.Run("call MainMenu ClearDataYes");
-		Engine.Load(1);
-		s.Run("frames 1");
-		Land(s, change);
-		return s;
-	}
-
-	/// <summary>Changes the planet's save and opens the planet again.</summary>
-	static void Land(Session s, Action<PlanetXML> change)
-	{
-		s.Change("Planet.rs", change);
-		Engine.Load(2);
-		s.Run("frames 2");
-	}
-
-	/// <summary>A finished robot module 0, its robot and drone ready and charged.</summary>
-	static void Robots(PlanetXML p)
-	{
-		p.roboblocks = p.robots = p.drones = 1;
-		p.rbbcomplete[0] = true;
-		p.rbbpercent[0] = 100;
-		p.rstate[0] = p.dstate[0] = "ready";
-		p.rlvl[0] = p.dlvl[0] = 1;
-		p.rcharge[0] = 12;
-		p.dcharge[0] = 6;
-	}
-
 	/// <summary>Runs the commands, which print no error, and gives the planet's save after them.</summary>
 	static PlanetXML After(Session s, string commands)
 	{
@@ -50,9 +19,9 @@ public class PlanetTests
 	[Fact]
 	public void ThePlanetLoadsASaveAndShowsIt()
 	{
-		using var s = Planet(p =>
+		using var s = Session.OnPlanet(p =>
 		{
-			Robots(p);
+			Session.RobotModule(p);
 			p.metal = 1234.5f;
 			p.day = 3;
 			p.hour = 5;
@@ -84,7 +53,7 @@ public class PlanetTests
 	[InlineData("GoLearn 0", 63f, 62.5f, 62f, 1.0625f, 40f)]
 	public void AnHourOfAnActionChangesItsNeedAndRefillsTheSuitInside(string action, float golod, float sleep, float crazy, float learn1, float organic)
 	{
-		using var s = Planet(p => { p.golod = p.sleep = p.crazy = 60f; p.o2balloon = 50f; });
+		using var s = Session.OnPlanet(p => { p.golod = p.sleep = p.crazy = 60f; p.o2balloon = 50f; });
 		PlanetXML p = After(s, "call PlayerMoves " + action + "\nframes 200");
 		Assert.Equal(new[] { golod, sleep, crazy, learn1, organic, 100f, 39.5f }, new[] { p.golod, p.sleep, p.crazy, p.learn1, p.organic, p.o2balloon, p.o2 });
 	}
@@ -92,10 +61,10 @@ public class PlanetTests
 	[Fact]
 	public void ASolarPanelMakesEnergyByDayAndNoneAtNight()
 	{
-		using var s = Planet(p => { p.solars = 1; p.solarcomplete[0] = true; p.solarpercent[0] = 100; p.solarlvl[0] = 1; p.ponicas = 0; p.ponicapercent[0] = 0; });
+		using var s = Session.OnPlanet(p => { p.solars = 1; p.solarcomplete[0] = true; p.solarpercent[0] = 100; p.solarlvl[0] = 1; p.ponicas = 0; p.ponicapercent[0] = 0; });
 		SpaceXML space = s.Read<SpaceXML>("Space.rs");
 		int n = space.currentplanet;
-		Land(s, p => p.hour = space.periods[n] / 2 - 2);
+		s.Land(p => p.hour = space.periods[n] / 2 - 2);
 		float made = 3f * 150000f / space.tostars[n];
 		Assert.Contains("text label: Energy: +" + Math.Round(made, 2), s.Run("call PlayerMoves GoSit\nframes 220\nshow"));
 		Assert.Equal(500f + made, s.Read<PlanetXML>("Planet.rs").energy);
@@ -106,14 +75,14 @@ public class PlanetTests
 	[Fact]
 	public void AHydroponicsPlantGrowsHarvestsAndFadesWithoutEnergy()
 	{
-		using var s = Planet(p => p.ponicalife[0] = 166);
+		using var s = Session.OnPlanet(p => p.ponicalife[0] = 166);
 		PlanetXML grown = After(s, "call PlayerMoves GoSit\nframes 200");
 		Assert.Equal(167, grown.ponicalife[0]);
 		Assert.True(grown.o2 > 39.5f);
 		PlanetXML harvested = After(s, "frames 180");
 		Assert.Equal(0, harvested.ponicalife[0]);
 		Assert.Equal(40.6f, harvested.organic, 2);
-		Land(s, p => { p.ponicalife[0] = 100; p.woenergy[0] = 48; p.energy = 0f; });
+		s.Land(p => { p.ponicalife[0] = 100; p.woenergy[0] = 48; p.energy = 0f; });
 		Assert.Equal(0, After(s, "call PlayerMoves GoSit\nframes 200").ponicalife[0]);
 		Assert.Equal("ponica0", GameObject.FindGameObjectWithTag("Ponica").GetComponent<SpriteRenderer>().sprite.name);
 	}
@@ -121,7 +90,7 @@ public class PlanetTests
 	[Fact]
 	public void ARobotGoesToWorkComesBackUnloadsAndCharges()
 	{
-		using var s = Planet(Robots);
+		using var s = Session.OnPlanet(Session.RobotModule);
 		PlanetXML working = After(s, "call OnPlanet RobotWork 0\ncall PlayerMoves GoSit\nframes 600");
 		Assert.Equal(new object[] { "work", 9 }, new object[] { working.rstate[0], working.rcharge[0] });
 		Assert.Contains("text label: Metal: +", s.Run("call OnPlanet RobotHome 0\nframes 260\nshow"));
@@ -135,7 +104,7 @@ public class PlanetTests
 	[Fact]
 	public void ADroneExploresThePlanet()
 	{
-		using var s = Planet(Robots);
+		using var s = Session.OnPlanet(Session.RobotModule);
 		string back = s.Run("call OnPlanet DroneWork 0\ncall PlayerMoves GoSit\nframes 380\ncall OnPlanet DroneHome 0\nframes 150\nshow");
 		SpaceXML space = s.Read<SpaceXML>("Space.rs");
 		float explored = 2 * 2f * 40000f / space.radiuses[space.currentplanet];
@@ -146,7 +115,7 @@ public class PlanetTests
 	[Fact]
 	public void ABuildingIsDismantledForItsRefund()
 	{
-		using var s = Planet(p => { });
+		using var s = Session.OnPlanet(p => { });
 		PlanetXML p = After(s, "call OnPlanet Disas Ponica 0\nframes 2000");
 		Assert.Equal(new[] { 1075f, 65f, 0f }, new[] { p.metal, p.organic, p.ponicas });
 		Assert.Null(GameObject.FindGameObjectWithTag("Ponica"));
@@ -157,7 +126,7 @@ public class PlanetTests
 	[InlineData(false, "You died from oxygen deficiency")]
 	public void DyingEndsInTheGameOverCanvasWithTheScoreAndResetsTheSave(bool hunger, string cause)
 	{
-		using var s = Planet(p => { if (hunger) p.noneat = 47; else { p.o2balloon = 5f; p.o2 = 0f; } });
+		using var s = Session.OnPlanet(p => { if (hunger) p.noneat = 47; else { p.o2balloon = 5f; p.o2 = 0f; } });
 		string over = s.Run("call PlayerMoves GoSit\nframes 200\nshow");
 		PlanetXML p = s.Read<PlanetXML>("Planet.rs");
 		Assert.Contains("canvas gameovercanvas on", over);
@@ -174,7 +143,7 @@ public class PlanetTests
 	public void DragPansThePlanetCameraWithinItsBounds()
 	{
 		// A view 8.89 wide each side over the 40-wide ground: bounds -11.11 and 30.31 (CameraController).
-		using var s = Planet(p => { });
+		using var s = Session.OnPlanet(p => { });
 		Transform cam = Camera.main.transform;
 		Assert.Equal(-11.11f, cam.position.x, 2);
 		s.Run("drag 640 0");
@@ -190,14 +159,14 @@ public class PlanetTests
 	[Fact]
 	public void AHungryAstronautRefusesWork()
 	{
-		using var s = Planet(p => p.golod = 100f);
+		using var s = Session.OnPlanet(p => p.golod = 100f);
 		Assert.Equal(1f, After(s, "call PlayerMoves GoLearn 0\nframes 200").learn1);
 	}
 
 	[Fact]
 	public void NoSleepOnAnEmptyStomach()
 	{
-		using var s = Planet(p => { p.golod = 100f; p.sleep = 50f; });
+		using var s = Session.OnPlanet(p => { p.golod = 100f; p.sleep = 50f; });
 		Assert.Equal(52.5f, After(s, "call PlayerMoves GoSleep\nframes 200").sleep);
 	}
 
@@ -206,16 +175,16 @@ public class PlanetTests
 	[InlineData(0.5f, "on")]
 	public void AMealSavesAStarvingAstronautOnlyWithOrganics(float organic, string gameover)
 	{
-		using var s = Planet(p => { p.noneat = 47; p.organic = organic; });
+		using var s = Session.OnPlanet(p => { p.noneat = 47; p.organic = organic; });
 		Assert.Contains("canvas gameovercanvas " + gameover, s.Run("call PlayerMoves GoEat\nframes 200\nshow"));
 	}
 
 	[Fact]
 	public void ANewDayStartsAfterThePlanetsPeriod()
 	{
-		using var s = Planet(p => { });
+		using var s = Session.OnPlanet(p => { });
 		SpaceXML space = s.Read<SpaceXML>("Space.rs");
-		Land(s, p => p.hour = space.periods[space.currentplanet] - 1);
+		s.Land(p => p.hour = space.periods[space.currentplanet] - 1);
 		PlanetXML p = After(s, "call PlayerMoves GoSit\nframes 200");
 		Assert.Equal(new[] { 0, 2, space.day + 1 }, new[] { p.hour, p.day, s.Read<SpaceXML>("Space.rs").day });
 	}
@@ -223,7 +192,7 @@ public class PlanetTests
 	[Fact]
 	public void OutsideTheSuitDrainsAndBelowTenPercentHeGoesToRefill()
 	{
-		using var s = Planet(p => p.o2balloon = 12f);
+		using var s = Session.OnPlanet(p => p.o2balloon = 12f);
 		Assert.Equal(7f, After(s, "call OnPlanet Craft Solar\nframes 400").o2balloon);
 		s.Run("frames 150");
 		Assert.Equal(0.3f, GameObject.FindGameObjectWithTag("Player").transform.position.x, 3);

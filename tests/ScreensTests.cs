@@ -11,31 +11,6 @@ public class ScreensTests
 
 	static PlayerMoves Player { get { return Object.FindObjectOfType<PlayerMoves>(); } }
 
-	/// <summary>A new game's planet (the map has made Space.rs), its save changed first when asked.</summary>
-	static Session Planet(Action<PlanetXML> change = null)
-	{
-		Session s = new Session();
-		s.Run("call MainMenu ClearDataYes");
-		Engine.Load(1);
-		s.Run("frames 1");
-		if (change != null) s.Change("Planet.rs", change);
-		Engine.Load(2);
-		s.Run("frames 1");
-		return s;
-	}
-
-	/// <summary>A finished robot module 0 with its robot and drone ready and charged, at level 1.</summary>
-	static void RobotModule(PlanetXML p)
-	{
-		p.roboblocks = p.robots = p.drones = 1;
-		p.rbbcomplete[0] = true;
-		p.rbbpercent[0] = 100;
-		p.rlvl[0] = p.dlvl[0] = 1;
-		p.rstate[0] = p.dstate[0] = "ready";
-		p.rcharge[0] = 12;
-		p.dcharge[0] = 6;
-	}
-
 	/// <summary>Runs frames, 30 at a time, until the condition holds (at most 6000).</summary>
 	static void Until(Session s, Func<bool> done)
 	{
@@ -65,7 +40,7 @@ public class ScreensTests
 	[InlineData("Synthstation", 300, 0, 0, 1)]
 	public void CreateTakesTheCostAndTenHoursOfWorkFinishTheBuilding(string kind, int metal, int organic, int id, int count)
 	{
-		using var s = Planet();
+		using var s = Session.OnPlanet();
 		s.Run("click bcraft\nclick create" + kind.ToLower());
 		Assert.Equal((1000f - metal, 40f - organic), (Main.metal, Main.organic));
 		Building placeholder = Assert.Single(Object.FindObjectsOfType<Building>());
@@ -86,7 +61,7 @@ public class ScreensTests
 	[Fact]
 	public void UpgradeTakesMetalAndRaisesTheLevelAndTheRobotsCapacity()
 	{
-		using var s = Planet(RobotModule);
+		using var s = Session.OnPlanet(Session.RobotModule);
 		string shown = s.Run("click bcraft\nframes 1\nshow");
 		Assert.Contains("text title: ROBOT-GETTER #1", shown);
 		Assert.Contains("text cost: Upgrade cost: 100 units of metal", shown);
@@ -107,7 +82,7 @@ public class ScreensTests
 	[Fact]
 	public void RobotsPageSendsTheRobotAndDroneToWorkAndWithdrawsThem()
 	{
-		using var s = Planet(RobotModule);
+		using var s = Session.OnPlanet(Session.RobotModule);
 		s.Run("click bcraft\nframes 1\nclick workbutton 0\nclick workbutton 1");
 		Assert.Equal(("inway", "inway"), (Main.planetxml.rstate[0], Main.planetxml.dstate[0]));
 		Until(s, () => Main.planetxml.rstate[0] == "work" && Main.planetxml.dstate[0] == "work");
@@ -122,7 +97,7 @@ public class ScreensTests
 	[Fact]
 	public void RemoteControlSendsTheRobotCollectsAFindAndTheRobotUnloadsIt()
 	{
-		using var s = Planet(RobotModule);
+		using var s = Session.OnPlanet(Session.RobotModule);
 		Assert.Contains("text state1: Ready to work. Send for a search?", s.Run("click brobots\nshow"));
 		Assert.Contains("text state2: No signal", s.Run("show"));
 		s.Run("toggle yes1 on\ncall ManualLoot Next\nframes 90");
@@ -148,7 +123,7 @@ public class ScreensTests
 	[InlineData(3, 52, 21)]
 	public void SynthesisTurnsFuelIntoEnergyAndOrganicsAndOxygenIntoFuelByTheStationsLevel(int level, int energy, int fuel)
 	{
-		using var s = Planet(p => { p.sstation = 1; p.sstationcomplete = true; p.sstationpercent = 100; p.sstationlvl = level; });
+		using var s = Session.OnPlanet(p => { p.sstation = 1; p.sstationcomplete = true; p.sstationpercent = 100; p.sstationlvl = level; });
 		Assert.DoesNotContain("text chblock", s.Run("click bcraft\nshow"));
 		Assert.Contains("text energy1: " + energy, s.Run("call Exchange PlusFuel 100\nshow"));
 		Assert.Contains("text fuel2: " + fuel, s.Run("call Exchange MakeChange Fuel\ncall Exchange Allin Organic\nshow"));
@@ -160,7 +135,7 @@ public class ScreensTests
 	[Fact]
 	public void LearningRaisesTheLevelShownInTheSciencePanel()
 	{
-		using var s = Planet(p => p.learn1 = 1.9375f);
+		using var s = Session.OnPlanet(p => p.learn1 = 1.9375f);
 		string shown = s.Run("click blearn\nframes 1\nshow");
 		Assert.Contains("canvas learncanv on", shown);
 		Assert.Contains("text level1: Level: 1", shown);
@@ -174,7 +149,7 @@ public class ScreensTests
 	[Fact]
 	public void ShipIsDesignedBuiltFromMetalOverHoursAndResumedFromItsTile()
 	{
-		using var s = Planet();
+		using var s = Session.OnPlanet();
 		string shown = s.Run("click bship\ncall Shipproject EnginePlus\nshow");
 		Assert.Contains("canvas shipcanv on", shown);
 		Assert.Contains("text costtext: Creation cost: 1700 units of metal", shown);
@@ -197,7 +172,7 @@ public class ScreensTests
 	[Fact]
 	public void DisassemblyFromItsPageRefundsTheBuildingAfterTenHours()
 	{
-		using var s = Planet(p => { p.solars = 1; p.solarcomplete[0] = true; p.solarpercent[0] = 100; p.solarlvl[0] = 1; });
+		using var s = Session.OnPlanet(p => { p.solars = 1; p.solarcomplete[0] = true; p.solarpercent[0] = 100; p.solarlvl[0] = 1; });
 		Assert.Contains("text title: SOLAR PANEL #1", s.Run("click bcraft\nframes 1\nshow"));
 		string shown = s.Run("click disasbutton\nframes 1\nshow");
 		Assert.Contains("text title: DISASSEMBLY: SOLAR PANEL #1", shown);
@@ -212,7 +187,7 @@ public class ScreensTests
 	[Fact]
 	public void PauseStopsTimeResumeRestartsItAndQuitGoesToTheMenu()
 	{
-		using var s = Planet();
+		using var s = Session.OnPlanet();
 		Assert.Contains("canvas pausecanvas on", s.Run("click bpause\nshow"));
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Contains("canvas pausecanvas off", s.Run("click resume\nshow"));
@@ -226,7 +201,7 @@ public class ScreensTests
 	[Fact]
 	public void SoundAndMusicSwitchesSetThePrefsTheMixerAndTheMusic()
 	{
-		using var s = Planet();
+		using var s = Session.OnPlanet();
 		AudioSource music = GameObject.Find("Music(Clone)").GetComponent<AudioSource>();
 		Assert.True(music.isPlaying);
 		string shown = s.Run("click bpause\nclick sounds\nclick music\nshow");
@@ -244,7 +219,7 @@ public class ScreensTests
 	[Fact]
 	public void MapButtonSavesAndGoesToTheMap()
 	{
-		using var s = Planet();
+		using var s = Session.OnPlanet();
 		Main.metal = 123f;
 		s.Run("click bmap\nframes 1");
 		Assert.Equal(123f, s.Read<PlanetXML>("Planet.rs").metal);
@@ -256,7 +231,7 @@ public class ScreensTests
 	[Fact]
 	public void RewardedAdAddsResourcesAndSavesThem()
 	{
-		using var s = Planet();
+		using var s = Session.OnPlanet();
 		string shown = s.Run("call Ads ShowButton\nclick awardbutton\nshow");
 		Assert.Contains("canvas warning on", shown);
 		shown = s.Run("call Ads AdsYes\nshow");
@@ -271,7 +246,7 @@ public class ScreensTests
 	[Fact]
 	public void NewGamesTutorialStepsOnTapsAndTheRobotModuleAndEnds()
 	{
-		using var s = Planet();
+		using var s = Session.OnPlanet();
 		PlayerPrefs.SetInt("NewGame", 1);
 		Engine.Load(2);
 		s.Run("frames 1");
@@ -302,7 +277,7 @@ public class ScreensTests
 	[Fact]
 	public void CreateWithTooLittleMetalOrOrganicsOrNoFreeSlotChangesNothing()
 	{
-		using var s = Planet(p =>
+		using var s = Session.OnPlanet(p =>
 		{
 			p.metal = 150f;
 			p.organic = 20f;
@@ -322,7 +297,7 @@ public class ScreensTests
 	[Fact]
 	public void PlaceholdersNotYetBegunKeepTheirSlotsAndComeBackWithTheSave()
 	{
-		using var s = Planet();
+		using var s = Session.OnPlanet();
 		s.Run("click bcraft\nclick createsolar\nclick createsolar");
 		Assert.Equal(new[] { 0, 1 }, Object.FindObjectsOfType<Building>().Select(b => b.buildid).OrderBy(i => i));
 		Assert.Equal(800f, Main.metal);
@@ -335,7 +310,7 @@ public class ScreensTests
 	[Fact]
 	public void UpgradeAtLevelFiveOrWithoutTheMetalChangesNothing()
 	{
-		using var s = Planet(p => { RobotModule(p); p.rlvl[0] = 5; p.dlvl[0] = 2; p.metal = 150f; });
+		using var s = Session.OnPlanet(p => { Session.RobotModule(p); p.rlvl[0] = 5; p.dlvl[0] = 2; p.metal = 150f; });
 		string shown = s.Run("click bcraft\nframes 1\nclick upgradebutton 0\nclick upgradebutton 1\nshow");
 		Assert.Contains("text cost: Upgrade cost: ---", shown);
 		Assert.Contains("text cost: Upgrade cost: 200 units of metal", shown);
@@ -345,7 +320,7 @@ public class ScreensTests
 	[Fact]
 	public void MenuOpenedAgainShowsEachTileOnce()
 	{
-		using var s = Planet(RobotModule);
+		using var s = Session.OnPlanet(Session.RobotModule);
 		s.Run("click bcraft\nframes 1\nclick bclose\nclick bcraft\nframes 1");
 		// Upgrades: robot, drone, hydroponics; robots: robot, drone; disassembly: the module, hydroponics.
 		Assert.Equal((3, 2, 2), (Count("UpgradeTile(Clone)"), Count("DRobotTile(Clone)"), Count("DisasTile(Clone)")));
@@ -354,7 +329,7 @@ public class ScreensTests
 	[Fact]
 	public void ToWorkSendsOnlyAReadyRobotAndWithdrawOnlyAWorkingOne()
 	{
-		using var s = Planet(p => { RobotModule(p); p.rstate[0] = "charge"; p.rcharge[0] = 5; });
+		using var s = Session.OnPlanet(p => { Session.RobotModule(p); p.rstate[0] = "charge"; p.rcharge[0] = 5; });
 		s.Run("click bcraft\nframes 1\nclick workbutton 0\nclick homebutton 1\nframes 30");
 		Assert.Equal(("charge", "ready"), (Main.planetxml.rstate[0], Main.planetxml.dstate[0]));
 	}

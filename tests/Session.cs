@@ -20,6 +20,49 @@ public class Session : IDisposable
 		Host.Start(folder, output);
 	}
 
+	/// <summary>A new game from the menu, then the map's first open, which makes Space.rs.</summary>
+	public static Session NewGame()
+	{
+		Session s = new Session();
+		s.Run("call MainMenu ClearDataYes");
+		s.Open(1);
+		return s;
+	}
+
+	/// <summary>A new game's planet, its save changed first when asked.</summary>
+	public static Session OnPlanet(Action<PlanetXML> change = null)
+	{
+		Session s = NewGame();
+		s.Land(change);
+		return s;
+	}
+
+	/// <summary>Loads a scene as Loading would and runs its first frames.</summary>
+	public void Open(int scene)
+	{
+		Engine.Load(scene);
+		Run("frames 2");
+	}
+
+	/// <summary>Changes the planet's save when asked and opens the planet again.</summary>
+	public void Land(Action<PlanetXML> change)
+	{
+		if (change != null) Change("Planet.rs", change);
+		Open(2);
+	}
+
+	/// <summary>A finished robot module 0, its robot and drone ready and charged, at level 1.</summary>
+	public static void RobotModule(PlanetXML p)
+	{
+		p.roboblocks = p.robots = p.drones = 1;
+		p.rbbcomplete[0] = true;
+		p.rbbpercent[0] = 100;
+		p.rlvl[0] = p.dlvl[0] = 1;
+		p.rstate[0] = p.dstate[0] = "ready";
+		p.rcharge[0] = 12;
+		p.dcharge[0] = 6;
+	}
+
 	/// <summary>Runs the commands, one a line, and gives what they printed.</summary>
 	public string Run(string commands)
 	{

@@ -8,8 +8,7 @@ public class ShipTests
 	static PlanetXML NewGameWithShip(Session s)
 	{
 		s.Run("call MainMenu ClearDataYes");
-		Engine.Load(1);
-		s.Run("frames 1");
+		s.Open(1);
 		PlanetXML planet = s.Read<PlanetXML>("Planet.rs");
 		planet.shipengine = 3;
 		planet.shipcargo = 5;
