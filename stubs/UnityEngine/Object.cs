@@ -159,11 +159,16 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Deactivating stops the coroutines in the hierarchy, as in Unity.</summary>
 		public void SetActive(bool value)
 		{
 			activeself = value;
 			if (value) Wake();
+			else foreach (Component c in Engine.Components(this)) if (c is MonoBehaviour m) m.StopAllCoroutines();
 		}
+
+		/// <summary>Active with all its parents, in a scene or in a prefab.</summary>
+		internal bool activechain { get { return activeself && (transform.parent == null || transform.parent.gameObject.activechain); } }
 
 		/// <summary>Runs Awake on the components in this hierarchy that have not had it, if active.</summary>
 		internal void Wake()
@@ -201,14 +206,14 @@ namespace UnityEngine
 		{
 			foreach (Component c in Engine.Components(this))
 			{
-				if (c is T && c.gameObject.activeInHierarchy) return (T)(object)c;
+				if (c is T && c.gameObject.activechain) return (T)(object)c;
 			}
 			return default(T);
 		}
 		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> list = new List<T>();
-			foreach (Component c in Engine.Components(this)) if (c is T t && c.gameObject.activeInHierarchy) list.Add(t);
+			foreach (Component c in Engine.Components(this)) if (c is T t && c.gameObject.activechain) list.Add(t);
 			return list.ToArray();
 		}
 
