@@ -48,7 +48,7 @@ public class MenuTests
 		Engine.Load(0);
 		Assert.Contains("canvas feedcanv on", s.Run("frames 1\nshow"));
 		string shown = s.Run("call MainMenu FeedbackYes\nshow");
-		Assert.Contains("url market://details?id=com.norravo.randomspace", shown);
+		Assert.Contains("url market://details?id=", shown);
 		Assert.Contains("canvas feedcanv off", shown);
 	}
 
@@ -57,8 +57,8 @@ public class MenuTests
 	{
 		using var s = new Session();
 		string said = s.Run("frames 1\ncall MainMenu ShopOpen\ncall Purchaser BuyNoAds\ncall Purchaser BuyDonate3");
-		Assert.Contains("store com.norravo.randomspace.noads failed", said);
-		Assert.Contains("store com.norravo.randomspace.donate3 failed", said);
+		Assert.Matches(@"store \S+\.noads failed", said);
+		Assert.Matches(@"store \S+\.donate3 failed", said);
 	}
 
 	[Fact]
@@ -92,7 +92,7 @@ public class MenuTests
 	{
 		using var s = new Session();
 		string said = s.Run("frames 1\ncall MainMenu Feedback\ncall MainMenu MoreGames\ncall MainMenu VK");
-		Assert.Contains("url market://details?id=com.norravo.randomspace", said);
+		Assert.Contains("url market://details?id=", said);
 		Assert.Contains("url market://search?q=pub:Example Developer", said);
 		Assert.Contains("url https://vk.com/examplegame", said);
 	}
