@@ -86,11 +86,7 @@ public class OnPlanet : MonoBehaviour
 			planetxml.learn2 = 1f;
 			planetxml.learn3 = 1f;
 		}
-		metal = planetxml.metal;
-		organic = planetxml.organic;
-		fuel = planetxml.fuel;
-		energy = planetxml.energy;
-		o2 = planetxml.o2;
+		Stock();
 		// The planet as ShipLanding shows it, here before CameraController's Start measures the ground.
 		int p = spacexml.currentplanet;
 		ground.sprite = Resources.Load<Sprite>("OnPlanet/ground" + (spacexml.ground[p] + 1));
@@ -575,8 +571,20 @@ public class OnPlanet : MonoBehaviour
 		gameover.rus = locale.rus;
 		gameover.home = false;
 		gameover.GameEnd();
+		// The reset game's resources, so that a later save keeps the reset.
+		Stock();
 		// Nothing more happens on the planet (ToMainMenu sets it back to 1).
 		Time.timeScale = 0f;
+	}
+
+	// The save's resources in the five floats.
+	void Stock()
+	{
+		metal = planetxml.metal;
+		organic = planetxml.organic;
+		fuel = planetxml.fuel;
+		energy = planetxml.energy;
+		o2 = planetxml.o2;
 	}
 
 	public void SaveXML()

@@ -140,6 +140,14 @@ public class PlanetTests
 	}
 
 	[Fact]
+	public void QuittingAfterDeathKeepsTheResetSave()
+	{
+		using var s = Session.OnPlanet(p => { p.noneat = 47; p.metal = 1234f; });
+		s.Run("call PlayerMoves GoSit\nframes 200\nclick bpause\nclick quit");
+		Assert.Equal(1000f, s.Read<PlanetXML>("Planet.rs").metal);
+	}
+
+	[Fact]
 	public void DragPansThePlanetCameraWithinItsBounds()
 	{
 		// A view 8.89 wide each side over the 40-wide ground: bounds -11.11 and 30.31 (CameraController).
