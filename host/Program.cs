@@ -91,6 +91,10 @@ public static class Host
 					Engine.key = "";
 					Say("key " + a[1]);
 					break;
+				case "network":
+					Application.internetReachability = a[1] == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+					Say("network " + a[1]);
+					break;
 				case "show":
 					Show();
 					break;

@@ -3,6 +3,8 @@
  * what its scene's scripts look up or use; public engine fields left null get blank objects named
  * after the field from the engine stand-in.
  */
+using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.Events;
@@ -73,6 +75,13 @@ public static class Scenes
 		menu.clearcanv = Panel("clearcanv", t);
 		menu.feedcanv = Panel("feedcanv", t);
 		translate.langcanv = Panel("langcanv", t);
+		// The menu's Russian start texts are ChangeLang's; a first start keeps no language.
+		bool chosen = PlayerPrefs.HasKey("Lang");
+		string lang = PlayerPrefs.GetString("Lang");
+		Russian(translate, "");
+		translate.ChangeLang("RU");
+		if (chosen) PlayerPrefs.SetString("Lang", lang);
+		else PlayerPrefs.DeleteKey("Lang");
 		menu.rus = Make<Toggle>("rus", t);
 		menu.rus.isOn = true;
 		MainPlanets planets = Make<MainPlanets>("Planets");
@@ -100,6 +109,7 @@ public static class Scenes
 		loading.nebulas = Sprites("nebula", 3);
 		loading.bigstars = Sprites("bigstars", 3);
 		loading.stars = Sprites("stars", 3);
+		Russian(loading, "loading: ЗАГРУЗКА");
 	}
 
 	// 4: the story; its next button steps it (Screen2), the shadow has a renderer, the blackout starts clear.
@@ -110,6 +120,7 @@ public static class Scenes
 		story.nextbutton.onClick.AddListener(story.Screen2);
 		story.shadow = Make<SpriteRenderer>("shadow", story.transform).gameObject;
 		story.tempMaterial = new Material { color = new Color(0f, 0f, 0f, 0f) };
+		Russian(story, "skiptext: Пропустить\nnext: Далее");
 	}
 
 	// SpaceMap, XmlScript, TranslateMap, PlanetNames, Tutorial1 on one object; six planets on rotating points around the sun.
@@ -151,6 +162,29 @@ public static class Scenes
 		map.completecanv = Make<Canvas>("completecanv", o.transform);
 		map.cargocanv = Make<Canvas>("cargocanv", o.transform);
 		map.iplanetcanv.enabled = map.completecanv.enabled = map.cargocanv.enabled = false;
+		map.closebutton = MakeButton("closebutton", map.uicanv.transform, null, map.Close);
+		map.completebutton = MakeButton("completebutton", map.completecanv.transform, null, map.GameOver);
+		Russian(map.locale, """
+			bhome: ДОМОЙ!
+			bdetect: НЕ ВИДНО
+			bclose: ЗАКРЫТЬ
+			pinfotitle: МОДЕЛЬ ПЛАНЕТЫ
+			bcomplete: ЛЕТЕТЬ
+			completetitle: ЦЕЛИ
+			completetext: Чтобы вас отправили на Землю, выполните следующие цели:
+			cargotitle: ЗАГРУЗКА В ТРЮМ
+			bcargo: ЛЕТЕТЬ
+			rbb: Блок роботов:
+			solar: Солнечная панель:
+			o2st: Станция добычи кислорода:
+			synth: Станция синтеза
+			ponica: Гидропоника
+			metal: Металлы:
+			fuel: Топливо:
+			organic: Органика:
+			o2: Кислород:
+			energy: Энергия:
+			""");
 		foreach (string cargo in new[] { "Organic", "Metal", "Fuel", "O2", "Energy" })
 		{
 			Make<PlusMinus>(cargo + "Plus", map.cargocanv.transform).spacemap = map;
@@ -382,11 +416,27 @@ public static class Scenes
 		ads.award = Panel("award", ads.transform);
 		ads.awardbutton = MakeButton("awardbutton", ads.transform, "awardtext", ads.AdsWarning).gameObject;
 		ads.awardbutton.SetActive(false);
+		MakeButton("adsyes", ads.warning.transform, null, ads.AdsYes);
+		MakeButton("adsno", ads.warning.transform, null, ads.AdsNo);
+		MakeButton("noadsclose", ads.noads.transform, null, ads.NoAdsClose);
+		MakeButton("awardclose", ads.award.transform, null, ads.AwardClose);
+		Russian(ads, """
+			titleads: ПОДАРОК
+			titleno: НЕУДАЧА
+			titleaward: НАГРАДА
+			infoads: Хотите посмотреть видео и получить ресурсы в награду?
+			infono: Извините, сейчас нет доступной рекламы. Но мы ее ищем, пожалуйста, зайдите позже!
+			""");
 
 		Tutorial2 tutorial = Make<Tutorial2>("Tutorial2", ui);
 		tutorial.enabled = false;
 		tutorial.bcraft = MakeButton("bcraft", ui, null, () => { menu.enabled = true; onplanet.Menu(); });
-		tutorial.bclose = MakeButton("bclose", menu.transform, null, () => menu.enabled = false);
+		// Closing the menu is the scene's trigger of the tutorial's frame 4, after the robot module's CREATE.
+		tutorial.bclose = MakeButton("bclose", menu.transform, null, () =>
+		{
+			menu.enabled = false;
+			if (HardCodeLab.TutorialMaster.tutorial.id != -1 && HardCodeLab.TutorialMaster.frame.id == 4) HardCodeLab.TutorialMaster.frame.Next();
+		});
 		tutorial.bpause = MakeButton("bpause", ui, null, () => onplanet.Pause(true));
 		tutorial.bmap = MakeButton("bmap", ui, null, () => onplanet.Leave(1));
 		tutorial.blearn = MakeButton("blearn", ui, null, () => science.learncanv.enabled = true);
@@ -402,6 +452,102 @@ public static class Scenes
 		HardCodeLab.TutorialMaster.tutorial.tmObject.UICanvas = tutorial.canv;
 		HardCodeLab.TutorialMaster.tutorial.tmObject.darkBackgroundUI = tutorial.dark;
 		HardCodeLab.TutorialMaster.tutorial.tmObject.textUI = tutorial.text;
+		Russian(science, """
+			header: ЗНАНИЯ
+			title1: МЕТАЛЛУРГИЯ
+			desc1: Знания металлургии влияют на количество металла, добываемого роботами.
+			button1: ИЗУЧИТЬ
+			progress1: Прогресс:
+			title2: БОТАНИКА
+			desc2: Знания ботаники позволяют добывать больше кислорода и органики.
+			button2: ИЗУЧИТЬ
+			progress2: Прогресс:
+			title3: НЕФТЕДОБЫЧА
+			desc3: Знания нефтедобычи позволяют добывать больше топлива.
+			button3: ИЗУЧИТЬ
+			progress3: Прогресс:
+			""");
+		Russian(locale, """
+			ptitle: ПАУЗА
+			pcontinue: ПРОДОЛЖИТЬ
+			pexit: ВЫЙТИ
+			shtitle: ПРОЕКТ КОРАБЛЯ
+			shbuild: ПОСТРОИТЬ
+			shblock: Корабль можно улучшить после постройки
+			shengine1: Двигатели:
+			shengine2: Снижают затраты топлива на взлет/полет.
+			shbox1: Контейнеры:
+			shbox2: Служат трюмом.
+			shtank1: Топливные баки:
+			shtank2: Позволяют взять больше топлива.
+			shhyper1: Гипердвигатель:
+			shhyper2: Позволяет вернуться домой.
+			loottitle: УПРАВЛЕНИЕ РОБОТАМИ
+			lootnext: ДАЛЕЕ
+			lootblock: Передача данных...
+			lootr1: РОБОТ №1
+			lootr2: РОБОТ №2
+			lootr3: РОБОТ №3
+			lootstate1: Статус
+			lootstate2: Статус
+			lootstate3: Статус
+			lootyes1: ДА
+			lootyes2: ДА
+			lootyes3: ДА
+			lootno1: НЕТ
+			lootno2: НЕТ
+			lootno3: НЕТ
+			page1: ПОСТРОЙКА
+			page2: УЛУЧШЕНИЯ
+			page3: РОБОТЫ
+			page4: СИНТЕЗ
+			page5: РАЗБОРКА
+			page6: В ПРОЦЕССЕ
+			crsolardesc: Добывает электроэнергию в зависимости от времени суток и расстояния от планеты до звезды.
+			crsolarcost: Стоимость создания: 100 ед. металла
+			crsolarcreate: СОЗДАТЬ
+			crrbbdesc: Состоит из базы для выгрузки/зарядки, робота-добытчика и дрона-исследователя.
+			crrbbcost: Стоимость создания: 200 ед. металла
+			crrbbcreate: СОЗДАТЬ
+			crponicadesc: Вырабатывает кислород и, по мере созревания, органику.
+			crponicacost: Стоимость создания: 100 ед. металла, 30 ед. органики.
+			crponicacreate: СОЗДАТЬ
+			cro2desc: Перерабатывает атмосферу (если она есть) в кислород.
+			cro2cost: Стоимость создания: 200 ед. металла
+			cro2create: СОЗДАТЬ
+			crsynthdesc: Перерабатывает одни ресурсы в другие.
+			crsynthcost: Стоимость создания: 300 ед. металла
+			crsynthcreate: СОЗДАТЬ
+			chblock: Синтез станет доступен, когда будет построена станция синтеза
+			ch1title: ТОПЛИВО -> ЭНЕРГИЯ
+			ch1desc: Синтез энергии из топлива
+			ch1button: СИНТЕЗ
+			ch2title: ОРГАНИКА -> ТОПЛИВО
+			ch2desc: Синтез топлива из органики
+			ch2button: СИНТЕЗ
+			ch3title: КИСЛОРОД -> ТОПЛИВО
+			ch3desc: Синтез топлива из кислорода
+			ch3button: СИНТЕЗ
+			tutgo: ВПЕРЕД!
+			""");
+	}
+
+	/// <summary>
+	/// The Russian start texts that the scene file gives a script's Texts, a "field: text" line each.
+	/// The Texts that the setup made none for are made here, under the script's object, as the
+	/// engine stand-in would fill them.
+	/// </summary>
+	static void Russian(Component script, string table)
+	{
+		foreach (FieldInfo f in script.GetType().GetFields())
+		{
+			if (f.FieldType == typeof(Text) && f.GetValue(script) == null) f.SetValue(script, Make<Text>(f.Name, script.transform));
+		}
+		foreach (string line in table.Split('\n', StringSplitOptions.RemoveEmptyEntries))
+		{
+			string[] pair = line.Split(": ", 2);
+			((Text)script.GetType().GetField(pair[0]).GetValue(script)).text = pair[1];
+		}
 	}
 
 	/// <summary>A button, with its label (a Text under it, where the scripts write it) when it has one, and what a click does.</summary>

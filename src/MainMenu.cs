@@ -258,6 +258,8 @@ public class MainMenu : MonoBehaviour {
 	public void SettingsNo() {
 		click.Play();
 		SMCheck ();
+		rus.isOn = PlayerPrefs.GetString ("Lang") != "EN";
+		eng.isOn = !rus.isOn;
 		settingcanv.enabled = false;
 		maincanv.enabled = true;
 	}

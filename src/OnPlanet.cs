@@ -85,6 +85,7 @@ public class OnPlanet : MonoBehaviour
 			planetxml.learn1 = 1f;
 			planetxml.learn2 = 1f;
 			planetxml.learn3 = 1f;
+			Save("/Planet.rs", planetxml);
 		}
 		Stock();
 		// The planet as ShipLanding shows it, here before CameraController's Start measures the ground.
@@ -134,6 +135,16 @@ public class OnPlanet : MonoBehaviour
 		Texts();
 	}
 
+	// The suit is refilled from the base as soon as he is inside, as NextHour does there each hour.
+	void Update()
+	{
+		if (player.transform.position.x < 2.53f && o2 >= 0.5f && planetxml.o2balloon < 100f)
+		{
+			planetxml.o2balloon = 100f;
+			Texts();
+		}
+	}
+
 	public void NextHour()
 	{
 		int p = spacexml.currentplanet;
@@ -146,6 +157,8 @@ public class OnPlanet : MonoBehaviour
 			planetxml.day++;
 			spacexml.day++;
 			Save("/Space.rs", spacexml);
+			// The gift video is offered once a day.
+			FindObjectOfType<Ads>().ShowButton();
 		}
 		// Needs grow an hour: hunger 3 (100 after about 33 hours, before the 48 hours without food
 		// that kill), fatigue 2.5 (40 hours), madness 2 (50 hours). An hour of eating takes 1 kg of
@@ -522,6 +535,8 @@ public class OnPlanet : MonoBehaviour
 		click.Play();
 		pausecanvas.enabled = paused;
 		Time.timeScale = paused ? 0f : 1f;
+		// PlayerMoves counts an hour in frames: paused, it counts none.
+		player.enabled = !paused;
 	}
 
 	// QUIT (0, the main menu) and the system map (1), through Loading.

@@ -35,6 +35,8 @@ public class TranslateMM : MonoBehaviour {
 		else {
 			PlayerPrefs.SetString ("Lang", "RU");
 		}
+		GetComponent<MainMenu> ().rus.isOn = !encheck.isOn;
+		GetComponent<MainMenu> ().eng.isOn = encheck.isOn;
 		uicanv.enabled = true;
 		langcanv.enabled = false;
 	}

@@ -87,6 +87,7 @@ public class MapTests
 		Assert.Contains(space.pnames[5].ToUpper(), shown);
 		Assert.Contains("text gobuttontxt: FLY", shown);
 		Assert.Contains("text task4: 4. Collect fuel - (321/", s.Run("call SpaceMap ClosePlanet\ncall SpaceMap OpenComplete\nshow"));
+		Assert.Contains("scene 2 OnPlanet", Landed(s, "call SpaceMap CloseComplete\nclick closebutton"));
 	}
 
 	[Fact]
@@ -140,7 +141,7 @@ public class MapTests
 		Assert.Contains("text task3: 3. Build a hyperdrive - (1/1)", goals);
 		Assert.Contains("text task4: 4. Collect fuel - (4000/", goals);
 		Assert.True(Map.completebutton.enabled);
-		Assert.Contains("scene 7 GameOver", Landed(s, "call SpaceMap GameOver"));
+		Assert.Contains("scene 7 GameOver", Landed(s, "click completebutton"));
 	}
 
 	[Fact]

@@ -18,6 +18,30 @@ public class MenuTests
 		Assert.Contains("canvas maincanv on", shown);
 		Assert.Contains("text helptitle: HELP", shown);
 		Assert.Equal("EN", PlayerPrefs.GetString("Lang"));
+		s.Run("call MainMenu SettingsOpen\ntoggle stoggle off\ncall MainMenu SettingsYes");
+		Assert.Equal("EN", PlayerPrefs.GetString("Lang"));
+	}
+
+	[Fact]
+	public void AFirstGameInRussianShowsEveryScreenInRussianAndIsSavedAtOnce()
+	{
+		using var s = new Session();
+		string shown = s.Run("frames 1\nshow");
+		Assert.Contains("canvas langcanv on", shown);
+		Assert.Contains("text helptitle: ПОМОЩЬ", shown);
+		Assert.Contains("text setttitle: НАСТРОЙКИ", shown);
+		Assert.False(PlayerPrefs.HasKey("Lang"));
+		shown = s.Run("call TranslateMM ConfirmLang\ncall MainMenu Play\nframes 110\nshow");
+		Assert.Contains("text skiptext: Пропустить", shown);
+		Assert.Contains("text loading: ЗАГРУЗКА", s.Run("call StoryScript Skip\nframes 2\nshow"));
+		Assert.Contains("text bcargo: ЛЕТЕТЬ", s.Run("frames 150\nshow"));
+		shown = s.Run("call SpaceMap CloseTutorial\nframes 150\nshow");
+		foreach (string text in new[] { "page1: ПОСТРОЙКА", "crrbbcreate: СОЗДАТЬ", "ptitle: ПАУЗА", "header: ЗНАНИЯ", "shtitle: ПРОЕКТ КОРАБЛЯ", "loottitle: УПРАВЛЕНИЕ РОБОТАМИ", "titleads: ПОДАРОК" }) Assert.Contains("text " + text, shown);
+
+		// Closed before the first hour: the next start's map reads the planet's save.
+		Engine.Load(0);
+		Assert.DoesNotContain("error:", s.Run("frames 1\ncall MainMenu Play\nframes 110\ncall StoryScript Skip\nframes 150\nclick closebutton\nframes 150"));
+		Assert.Equal(2, Engine.scene);
 	}
 
 	[Fact]
@@ -203,7 +227,8 @@ public class MenuTests
 	public void SettingsNoRestoresTheToggles()
 	{
 		using var s = new Session();
-		s.Run("frames 1\ncall MainMenu SettingsOpen\ntoggle stoggle off\ntoggle mtoggle off\ncall MainMenu SettingsNo\ncall MainMenu SettingsOpen\ncall MainMenu SettingsYes");
+		s.Run("frames 1\ncall MainMenu SettingsOpen\ntoggle stoggle off\ntoggle mtoggle off\ntoggle rus off\ntoggle eng on\ncall MainMenu SettingsNo\ncall MainMenu SettingsOpen\ncall MainMenu SettingsYes");
+		Assert.Equal("RU", PlayerPrefs.GetString("Lang"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Music"));
 		Assert.True(GameObject.Find("Music(Clone)").GetComponent<AudioSource>().isPlaying);

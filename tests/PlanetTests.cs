@@ -193,16 +193,23 @@ public class PlanetTests
 		using var s = Session.OnPlanet(p => { });
 		SpaceXML space = s.Read<SpaceXML>("Space.rs");
 		s.Land(p => p.hour = space.periods[space.currentplanet] - 1);
+		Assert.Null(Find("awardbutton"));
 		PlanetXML p = After(s, "call PlayerMoves GoSit\nframes 200");
 		Assert.Equal(new[] { 0, 2, space.day + 1 }, new[] { p.hour, p.day, s.Read<SpaceXML>("Space.rs").day });
+		Assert.Contains("canvas warning on", s.Run("click awardbutton\nshow"));
 	}
 
 	[Fact]
-	public void OutsideTheSuitDrainsAndBelowTenPercentHeGoesToRefill()
+	public void OutsideTheSuitDrainsAndBelowTenPercentHeGoesInToRefillIt()
 	{
-		using var s = Session.OnPlanet(p => p.o2balloon = 12f);
-		Assert.Equal(7f, After(s, "call OnPlanet Craft Solar\nframes 400").o2balloon);
+		using var s = Session.OnPlanet();
+		s.Run("call OnPlanet Craft Solar\nframes 150");
+		Core.planetxml.o2balloon = 12f;
+		Assert.Equal(7f, After(s, "frames 250").o2balloon);
 		s.Run("frames 150");
 		Assert.Equal(0.3f, GameObject.FindGameObjectWithTag("Player").transform.position.x, 3);
+		Assert.Equal(100f, Core.planetxml.o2balloon);
+		Assert.Equal(1, After(s, "click bcraft\nclick resumebutton\nframes 2000").solars);
+		Assert.Contains("canvas gameovercanvas off", s.Run("show"));
 	}
 }

@@ -188,10 +188,10 @@ public class ScreensTests
 	public void PauseStopsTimeResumeRestartsItAndQuitGoesToTheMenu()
 	{
 		using var s = Session.OnPlanet();
-		Assert.Contains("canvas pausecanvas on", s.Run("click bpause\nshow"));
-		Assert.Equal(0f, Time.timeScale);
-		Assert.Contains("canvas pausecanvas off", s.Run("click resume\nshow"));
-		Assert.Equal(1f, Time.timeScale);
+		Assert.Contains("canvas pausecanvas on", s.Run("call PlayerMoves GoSit\nframes 100\nclick bpause\nframes 400\nshow"));
+		Assert.Equal((0f, 0), (Time.timeScale, Main.planetxml.hour));
+		Assert.Contains("canvas pausecanvas off", s.Run("click resume\nframes 100\nshow"));
+		Assert.Equal((1f, 1), (Time.timeScale, Main.planetxml.hour));
 		s.Run("click bpause\nclick quit\nframes 1");
 		Assert.Equal((3, 1f), (Engine.scene, Time.timeScale));
 		Until(s, () => Engine.scene != 3);
@@ -234,13 +234,25 @@ public class ScreensTests
 		using var s = Session.OnPlanet();
 		string shown = s.Run("call Ads ShowButton\nclick awardbutton\nshow");
 		Assert.Contains("canvas warning on", shown);
-		shown = s.Run("call Ads AdsYes\nshow");
+		shown = s.Run("click adsyes\nshow");
 		Assert.Contains("ad rewardedVideo", shown);
 		Assert.Contains("canvas award on", shown);
 		Assert.Contains("text infoaward: You get the following resources:", shown);
 		PlanetXML saved = s.Read<PlanetXML>("Planet.rs");
 		Assert.InRange(saved.metal, 1020.1f, 1050.1f);
 		Assert.Equal(Main.metal, saved.metal);
+		s.Run("click awardclose");
+		Assert.Null(GameObject.Find("awardbutton"));
+	}
+
+	[Fact]
+	public void TheGiftFailsOfflineAndItsVideoComesBackOnline()
+	{
+		using var s = Session.OnPlanet();
+		string shown = s.Run("call Ads ShowButton\nclick awardbutton\nnetwork off\nclick adsyes\nshow");
+		Assert.Contains("canvas noads on", shown);
+		Assert.Contains("text titleno: FAILURE", shown);
+		Assert.Contains("ad rewardedVideo", s.Run("network on\nclick noadsclose\ncall Ads ShowButton\nclick awardbutton\nclick adsyes"));
 	}
 
 	[Fact]
@@ -265,8 +277,9 @@ public class ScreensTests
 		Assert.NotNull(GameObject.Find("textcraft"));
 		Assert.Equal(4, HardCodeLab.TutorialMaster.frame.id);
 		Assert.Contains("canvas menucanv off", s.Run("click bclose\nshow"));
+		Assert.Equal(5, HardCodeLab.TutorialMaster.frame.id);
 
-		s.Run("call Tutorial2 CompleteTutorial");
+		s.Run("tap\nclick bcomplete");
 		Assert.Equal(0, PlayerPrefs.GetInt("NewGame"));
 		Assert.Null(GameObject.Find("textcraft"));
 		Assert.Contains("canvas pausecanvas on", s.Run("click bpause\nshow"));

@@ -80,6 +80,7 @@ namespace UnityEngine
 		}
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 		public static void DeleteAll() { prefs.Clear(); }
+		public static void DeleteKey(string key) { prefs.Remove(key); }
 		public static void SetInt(string key, int value) { prefs[key] = value; }
 		public static void SetString(string key, string value) { prefs[key] = value; }
 		public static int GetInt(string key) { return prefs.TryGetValue(key, out object v) && v is int i ? i : 0; }
