@@ -24,7 +24,7 @@ public static class Host
 
 	public static void Start(string datafolder, TextWriter output)
 	{
-		Directory.CreateDirectory(Path.Combine(datafolder, "screenshots"));
+		Directory.CreateDirectory(datafolder);
 		Engine.output = output;
 		Engine.Reset(Path.GetFullPath(datafolder));
 		Scenes.Register();

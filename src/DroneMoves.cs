@@ -137,7 +137,7 @@ public class DroneMoves : MonoBehaviour {
 			havework = true;
 			greenlamp.enabled = false;
 			transform.position = new Vector3 (work.position.x, 3.9f, transform.position.z);
-			ToWork ();
+			StartCoroutine (Work (work));
 			break;
 		}
 	}

@@ -29,7 +29,9 @@ public class HiResScreenShots : MonoBehaviour
 			RenderTexture.active = null;
 			Destroy(rt);
 			byte[] bytes = screenShot.EncodeToPNG();
+			Destroy(screenShot);
 			string filename = ScreenShotName();
+			Directory.CreateDirectory(Path.GetDirectoryName(filename));
 			File.WriteAllBytes(filename, bytes);
 		}
 	}

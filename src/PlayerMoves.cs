@@ -331,18 +331,18 @@ public class PlayerMoves : MonoBehaviour
         yield return null;
     }
     /// <summary>
-    /// Reverse fade: raises music back toward 1 while lowering the loop, then stops it. Cancel
+    /// Reverse fade: raises music back toward 1 while lowering the given loop, then stops it. Cancel
     /// starts this only after StopAllCoroutines, so a running LoopOn can't work against it.
     /// </summary>
-    IEnumerator LoopOff()
+    IEnumerator LoopOff(int loop)
     {
         while (music.volume < 1)
         {
             music.volume += 0.1f;
-            danceloop[track].volume -= 0.1f;
+            danceloop[loop].volume -= 0.1f;
             yield return wait02;
         }
-        danceloop[track].Stop();
+        danceloop[loop].Stop();
         yield return null;
     }
     /// <summary>
@@ -472,7 +472,7 @@ public class PlayerMoves : MonoBehaviour
         // track still holds the last dance's index, so that loop fades out here if it is playing.
         if (danceloop[track].isPlaying == true)
         {
-            StartCoroutine(LoopOff());
+            StartCoroutine(LoopOff(track));
         }
         if (ahammer.isPlaying == true)
         {

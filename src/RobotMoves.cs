@@ -117,7 +117,7 @@ public class RobotMoves : MonoBehaviour {
 			havework = true;
 			greenlamp.enabled = false;
 			transform.position = new Vector3(work.position.x, transform.position.y, transform.position.z); 
-			ToWork ();
+			StartCoroutine (Work (work));
 			break;
 		}
 	}

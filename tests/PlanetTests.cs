@@ -59,6 +59,19 @@ public class PlanetTests
 	}
 
 	[Fact]
+	public void ASecondDanceOnAnotherTrackFadesOutTheFirstLoop()
+	{
+		using var s = Session.OnPlanet(p => { });
+		// Seed 0 picks dance 3, on track 1; seed 1 then picks a dance on track 0.
+		UnityEngine.Random.InitState(0);
+		s.Run("call PlayerMoves RandomDance\nframes 120");
+		UnityEngine.Random.InitState(1);
+		s.Run("call PlayerMoves RandomDance\nframes 120");
+		AudioSource first = Find("danceloop1").GetComponent<AudioSource>(), second = Find("danceloop0").GetComponent<AudioSource>();
+		Assert.True(first.volume <= 0f && second.isPlaying && second.volume >= 1f);
+	}
+
+	[Fact]
 	public void ASolarPanelMakesEnergyByDayAndNoneAtNight()
 	{
 		using var s = Session.OnPlanet(p => { p.solars = 1; p.solarcomplete[0] = true; p.solarpercent[0] = 100; p.solarlvl[0] = 1; p.ponicas = 0; p.ponicapercent[0] = 0; });
@@ -99,6 +112,8 @@ public class PlanetTests
 		PlanetXML charging = After(s, "frames 100");
 		Assert.Equal(new object[] { "charge", 10 }, new object[] { charging.rstate[0], charging.rcharge[0] });
 		Assert.Equal(unloaded.energy - 4f, charging.energy);
+		s.Land(p => { p.rstate[0] = "inway"; p.rcharge[0] = 9; });
+		Assert.Equal(8, After(s, "call PlayerMoves GoSit\nframes 200").rcharge[0]);
 	}
 
 	[Fact]
@@ -110,6 +125,8 @@ public class PlanetTests
 		float explored = 2 * 2f * 40000f / space.radiuses[space.currentplanet];
 		Assert.Equal(explored, space.percents[space.currentplanet]);
 		Assert.Contains("text label: Data: +" + Math.Round(explored, 2) + "%", back);
+		s.Land(p => { p.dstate[0] = "inway"; p.dcharge[0] = 4; });
+		Assert.Equal(3, After(s, "call PlayerMoves GoSit\nframes 200").dcharge[0]);
 	}
 
 	[Fact]

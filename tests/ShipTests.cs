@@ -74,6 +74,7 @@ public class ShipTests
 		Assert.Contains("canvas gameovercanvas on", shown);
 		Assert.Contains("text scoretext: TOTAL SCORE: 4848", shown);
 		Assert.Contains("text hscoretext: NEW HIGHSCORE", shown);
+		Assert.Equal(GameObject.Find("orbit").transform.eulerAngles.z, GameObject.Find("shadow").transform.localRotation.eulerAngles.z, 2);
 		PlanetXML planet = s.Read<PlanetXML>("Planet.rs");
 		Assert.Equal((4848, true, true), (planet.highscore, planet.newrecord, planet.ach1complete));
 		Assert.Equal((0, 1000f, 1), (planet.shipengine, planet.metal, planet.day));
