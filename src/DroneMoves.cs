@@ -182,12 +182,12 @@ public class DroneMoves : MonoBehaviour {
 
 	IEnumerator LootFly(float count){
 		yield return wait;
-		GameObject loot = Instantiate (droneloot, new Vector3 (0f, 2.65f, gameObject.transform.position.z), gameObject.transform.rotation) as GameObject;
+		GameObject loot = Instantiate (droneloot, new Vector3 (0f, 2.65f, gameObject.transform.position.z), gameObject.transform.rotation);
 		loot.transform.SetParent (gameObject.transform, false);
 		loot.transform.localScale = new Vector3 (loot.transform.localScale.x * -1, loot.transform.localScale.y, loot.transform.localScale.z);
 		alpha = 1f;
 		delta = new Vector3 (0, 1f, 0);
-		loot.GetComponentInChildren<Text> ().text = onplanet.locale.langdata [53] + ": +" + System.Math.Round ((double)count, 2) + "%";
+		loot.GetComponentInChildren<Text> ().text = onplanet.locale.langdata [53] + ": +" + System.Math.Round (count, 2) + "%";
 
 		float speed = Random.Range (1f, 3.01f);
 		while (alpha  > 0) {

@@ -118,8 +118,8 @@ public class Exchange : MonoBehaviour {
 				onplanet.fuel -= float.Parse (fuel1.text);
 				onplanet.energy += float.Parse (energy1.text);
 				Zero ("Fuel");
-				onplanet.fueltext.text = onplanet.locale.langdata [4] + ": " + System.Math.Round ((double)onplanet.fuel, 2) + " " + onplanet.locale.langdata [13];
-				onplanet.energytext.text = onplanet.locale.langdata [5] + ": " + System.Math.Round ((double)onplanet.energy, 2) + " " + onplanet.locale.langdata [14];
+				onplanet.fueltext.text = onplanet.locale.langdata [4] + ": " + System.Math.Round (onplanet.fuel, 2) + " " + onplanet.locale.langdata [13];
+				onplanet.energytext.text = onplanet.locale.langdata [5] + ": " + System.Math.Round (onplanet.energy, 2) + " " + onplanet.locale.langdata [14];
 			}
 			break;
 		case "Organic":
@@ -127,8 +127,8 @@ public class Exchange : MonoBehaviour {
 				onplanet.organic -= float.Parse (organic2.text);
 				onplanet.fuel += float.Parse (fuel2.text);
 				Zero ("Organic");
-				onplanet.organictext.text = onplanet.locale.langdata [3] + ": " + System.Math.Round ((double)onplanet.organic, 2)  + " " + onplanet.locale.langdata [12];
-				onplanet.fueltext.text = onplanet.locale.langdata [4] + ": " + System.Math.Round ((double)onplanet.fuel, 2) + " " + onplanet.locale.langdata [13];
+				onplanet.organictext.text = onplanet.locale.langdata [3] + ": " + System.Math.Round (onplanet.organic, 2)  + " " + onplanet.locale.langdata [12];
+				onplanet.fueltext.text = onplanet.locale.langdata [4] + ": " + System.Math.Round (onplanet.fuel, 2) + " " + onplanet.locale.langdata [13];
 			}
 			break;
 		case "O2":
@@ -136,8 +136,8 @@ public class Exchange : MonoBehaviour {
 				onplanet.o2 -= float.Parse (o23.text);
 				onplanet.fuel += float.Parse (fuel3.text);
 				Zero ("O2");
-				onplanet.o2text.text = onplanet.locale.langdata [7] + ": " + System.Math.Round ((double)onplanet.o2, 2)  + " " + onplanet.locale.langdata [15];
-				onplanet.fueltext.text = onplanet.locale.langdata [4] + ": " + System.Math.Round ((double)onplanet.fuel, 2) + " " + onplanet.locale.langdata [13];
+				onplanet.o2text.text = onplanet.locale.langdata [7] + ": " + System.Math.Round (onplanet.o2, 2)  + " " + onplanet.locale.langdata [15];
+				onplanet.fueltext.text = onplanet.locale.langdata [4] + ": " + System.Math.Round (onplanet.fuel, 2) + " " + onplanet.locale.langdata [13];
 			}
 			break;
 		}

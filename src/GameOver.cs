@@ -50,9 +50,9 @@ public class GameOver : MonoBehaviour {
 		XmlSerializer spaceserializer = new XmlSerializer (typeof(SpaceXML));
 		string keySpace = "CHANGEME";
 		DESCryptoServiceProvider keySpaceservice = new DESCryptoServiceProvider ();
-		((SymmetricAlgorithm)keySpaceservice).Key = Encoding.ASCII.GetBytes (keySpace);
-		((SymmetricAlgorithm)keySpaceservice).IV = Encoding.ASCII.GetBytes (keySpace);
-		ICryptoTransform keySpacetransform = ((SymmetricAlgorithm)keySpaceservice).CreateDecryptor ();
+		keySpaceservice.Key = Encoding.ASCII.GetBytes (keySpace);
+		keySpaceservice.IV = Encoding.ASCII.GetBytes (keySpace);
+		ICryptoTransform keySpacetransform = keySpaceservice.CreateDecryptor ();
 
 		if (Application.platform != RuntimePlatform.Android) {
 			using (FileStream streamSpace = new FileStream (Application.dataPath + "/Space.rs", FileMode.Open, FileAccess.Read))
@@ -85,9 +85,9 @@ public class GameOver : MonoBehaviour {
 		XmlSerializer serializer = new XmlSerializer (typeof(PlanetXML));
 		string key = "CHANGEME";
 		DESCryptoServiceProvider service = new DESCryptoServiceProvider ();
-		((SymmetricAlgorithm)service).Key = Encoding.ASCII.GetBytes (key);
-		((SymmetricAlgorithm)service).IV = Encoding.ASCII.GetBytes (key);
-		ICryptoTransform transform = ((SymmetricAlgorithm)service).CreateDecryptor ();
+		service.Key = Encoding.ASCII.GetBytes (key);
+		service.IV = Encoding.ASCII.GetBytes (key);
+		ICryptoTransform transform = service.CreateDecryptor ();
 
 		if (Application.platform != RuntimePlatform.Android) {
 			using (FileStream stream = new FileStream (Application.dataPath + "/Planet.rs", FileMode.Open, FileAccess.Read))
@@ -517,9 +517,9 @@ public class GameOver : MonoBehaviour {
 		XmlSerializer serializer = new XmlSerializer (typeof(PlanetXML));
 		string key = "CHANGEME";
 		DESCryptoServiceProvider service = new DESCryptoServiceProvider ();
-		((SymmetricAlgorithm) service).Key = Encoding.ASCII.GetBytes (key);
-		((SymmetricAlgorithm) service).IV = Encoding.ASCII.GetBytes (key);
-		ICryptoTransform transform = ((SymmetricAlgorithm)service).CreateEncryptor ();
+		service.Key = Encoding.ASCII.GetBytes (key);
+		service.IV = Encoding.ASCII.GetBytes (key);
+		ICryptoTransform transform = service.CreateEncryptor ();
 
 		if (Application.platform != RuntimePlatform.Android) {
 			using (FileStream stream = new FileStream (Application.dataPath + "/Planet.rs", FileMode.Create, FileAccess.Write))

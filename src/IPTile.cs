@@ -65,9 +65,9 @@ public class IPTile : MonoBehaviour {
 			slider.value = (onplanet.planetxml.sstationpercent + 100) / 100f;
 			break;
 		case "Ship":
-			float temp = ((float)onplanet.planetxml.shipmetal / (float)onplanet.planetxml.shiptotalmetal);
-			percent.text = Mathf.RoundToInt (temp * 100f) + " %";
-			slider.value = temp;
+			float progress = (float)onplanet.planetxml.shipmetal / onplanet.planetxml.shiptotalmetal;
+			percent.text = Mathf.RoundToInt (progress * 100f) + " %";
+			slider.value = progress;
 			break;
 		}
 		if (slider.value >= 1f) {

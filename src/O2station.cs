@@ -41,7 +41,7 @@ public class O2station : MonoBehaviour {
 	IEnumerator LootFly(float count)
 	{
 
-		GameObject loot = Instantiate (o2stloot, new Vector3 (0, 1.65f, 0.1f), gameObject.transform.rotation) as GameObject;
+		GameObject loot = Instantiate (o2stloot, new Vector3 (0, 1.65f, 0.1f), gameObject.transform.rotation);
 		loot.transform.SetParent (gameObject.transform, false);
 		loot.transform.localScale = new Vector3 (0.006f, 0.006f, loot.transform.localScale.z);
 		alpha = 1;

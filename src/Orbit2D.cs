@@ -36,7 +36,7 @@ public class Orbit2D : MonoBehaviour
 
 		transform.Rotate(new Vector3(0, 0, 0.05f));
 
-		shadow.localRotation = new Quaternion(0, 0, direction1.transform.rotation.z, direction1.transform.rotation.w);
+		shadow.localRotation = new Quaternion(0, 0, direction1.rotation.z, direction1.rotation.w);
 
 	}
 }

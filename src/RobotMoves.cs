@@ -24,10 +24,10 @@ public class RobotMoves : MonoBehaviour {
 	private OnPlanet onplanet;
 
 	void Awake () {
-		anim = gameObject.GetComponent<Animator> () as Animator;
-		engine = gameObject.GetComponent<AudioSource> () as AudioSource;
-		onplanet = GameObject.Find("Main Camera").GetComponent<OnPlanet>() as OnPlanet;
-		work = GameObject.Find ("RobotWorkPoint").GetComponent<Transform>() as Transform;
+		anim = gameObject.GetComponent<Animator> ();
+		engine = gameObject.GetComponent<AudioSource> ();
+		onplanet = GameObject.Find("Main Camera").GetComponent<OnPlanet>();
+		work = GameObject.Find ("RobotWorkPoint").GetComponent<Transform>();
 		battery = lvl + 11;
 		speedkoeff = 0.8f + lvl * 0.2f;
 		greenlamp.enabled = true;

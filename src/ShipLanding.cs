@@ -49,10 +49,10 @@ public class ShipLanding : MonoBehaviour {
 		skyid = spacexml.sky [spacexml.currentplanet] + 1;
 		sky.sprite = Resources.Load<Sprite> ("OnPlanet/sky"+skyid);
 
-		engine1.rotation = Quaternion.Euler(engine1.rotation.eulerAngles.z, engine1.rotation.eulerAngles.y, (float)UnityEngine.Random.Range(80,100));
-		engine2.rotation = Quaternion.Euler(engine2.rotation.eulerAngles.z, engine2.rotation.eulerAngles.y, (float)UnityEngine.Random.Range(80,100));
-		engine3.rotation = Quaternion.Euler(engine3.rotation.eulerAngles.z, engine3.rotation.eulerAngles.y, (float)UnityEngine.Random.Range(80,100));
-		engine4.rotation = Quaternion.Euler(engine4.rotation.eulerAngles.z, engine4.rotation.eulerAngles.y, (float)UnityEngine.Random.Range(80,100));
+		engine1.rotation = Quaternion.Euler(engine1.rotation.eulerAngles.z, engine1.rotation.eulerAngles.y, UnityEngine.Random.Range(80,100));
+		engine2.rotation = Quaternion.Euler(engine2.rotation.eulerAngles.z, engine2.rotation.eulerAngles.y, UnityEngine.Random.Range(80,100));
+		engine3.rotation = Quaternion.Euler(engine3.rotation.eulerAngles.z, engine3.rotation.eulerAngles.y, UnityEngine.Random.Range(80,100));
+		engine4.rotation = Quaternion.Euler(engine4.rotation.eulerAngles.z, engine4.rotation.eulerAngles.y, UnityEngine.Random.Range(80,100));
 
 		XmlSerializer xs = new XmlSerializer(typeof(PlanetXML));
 		string key = "CHANGEME";

@@ -62,7 +62,7 @@ public class Shipproject : MonoBehaviour {
 		if (GameObject.FindGameObjectWithTag ("Ship") != null) {
 			Destroy (GameObject.FindGameObjectWithTag ("Ship"));
 		}
-		GameObject inst = GameObject.Instantiate (ship, ship.transform.position, ship.transform.rotation) as GameObject;
+		GameObject inst = GameObject.Instantiate (ship, ship.transform.position, ship.transform.rotation);
 		player.Cancel ();
 		player.actionname = "Ship";
 		player.Create (inst.transform);

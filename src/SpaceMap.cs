@@ -268,7 +268,7 @@ public class SpaceMap : MonoBehaviour {
 		}
 		daystext.text = locale.langdata [2] + ": " + day;
 
-		GameObject Current = Instantiate (currentprefab, currentprefab.transform.position, currentprefab.transform.rotation) as GameObject;
+		GameObject Current = Instantiate (currentprefab, currentprefab.transform.position, currentprefab.transform.rotation);
 		Current.transform.SetParent (planets[currentplanet].transform, false);
 		Current.transform.localScale = new Vector3 (1 / planets[currentplanet].transform.localScale.x * 0.01f, 1 / planets[currentplanet].transform.localScale.y * 0.01f, 1);
 
@@ -329,12 +329,12 @@ public class SpaceMap : MonoBehaviour {
 					} else {
 						patmo.text = locale.langdata [3] + ": " + locale.langdata [5];
 					}
-					pradius.text = locale.langdata [8] + ": " + (UnityEngine.Mathf.RoundToInt ((float)(radiuses [id] / 10000)) * 10).ToString () + "-" +
-						(UnityEngine.Mathf.RoundToInt ((float)(radiuses [id] / 10000)) * 10 + 10).ToString () + " " + locale.langdata [12];
-					ptostar.text = locale.langdata [9] + ": " + (UnityEngine.Mathf.RoundToInt ((float)(tostars [id] / 10000)) * 10 - 50).ToString () + "-" +
-					(UnityEngine.Mathf.RoundToInt ((float)(tostars [id] / 10000)) * 10 + 50).ToString () + " " + locale.langdata [12];
-					pperiod.text = locale.langdata [10] + ": " + UnityEngine.Mathf.RoundToInt ((float)(periods [id] - 6 / (id + 1))).ToString () + "-" +
-					UnityEngine.Mathf.RoundToInt ((float)(periods [id] + 6 / (id + 1))).ToString () + " " + locale.langdata [13];
+					pradius.text = locale.langdata [8] + ": " + (UnityEngine.Mathf.RoundToInt (radiuses [id] / 10000) * 10).ToString () + "-" +
+						(UnityEngine.Mathf.RoundToInt (radiuses [id] / 10000) * 10 + 10).ToString () + " " + locale.langdata [12];
+					ptostar.text = locale.langdata [9] + ": " + (UnityEngine.Mathf.RoundToInt (tostars [id] / 10000) * 10 - 50).ToString () + "-" +
+					(UnityEngine.Mathf.RoundToInt (tostars [id] / 10000) * 10 + 50).ToString () + " " + locale.langdata [12];
+					pperiod.text = locale.langdata [10] + ": " + UnityEngine.Mathf.RoundToInt (periods [id] - 6 / (id + 1)).ToString () + "-" +
+					UnityEngine.Mathf.RoundToInt (periods [id] + 6 / (id + 1)).ToString () + " " + locale.langdata [13];
 					psila.text = locale.langdata [11] + ": " + (UnityEngine.Mathf.Round (silas [id] * 0.56f * 100) / 100).ToString () + "-" +
 						(UnityEngine.Mathf.Round (silas [id] * 1.39f * 100) / 100).ToString () + " g";
 				} else {
@@ -390,12 +390,12 @@ public class SpaceMap : MonoBehaviour {
 						} else {
 							patmo.text = locale.langdata [3] + ": " + locale.langdata [5];
 						}
-						pradius.text = locale.langdata [8] + ": " + (UnityEngine.Mathf.RoundToInt ((float)(radiuses [id] / 10000)) * 10).ToString () + "-" +
-							(UnityEngine.Mathf.RoundToInt ((float)(radiuses [id] / 10000)) * 10 + 10).ToString () + " " + locale.langdata [12];
-						ptostar.text = locale.langdata [9] + ": " + (UnityEngine.Mathf.RoundToInt ((float)(tostars [id] / 10000)) * 10 - 50).ToString () + "-" +
-						(UnityEngine.Mathf.RoundToInt ((float)(tostars [id] / 10000)) * 10 + 50).ToString () + " " + locale.langdata [12];
-						pperiod.text = locale.langdata [10] + ": " + UnityEngine.Mathf.RoundToInt ((float)(periods [id] - 6 / (id + 1))).ToString () + "-" +
-						UnityEngine.Mathf.RoundToInt ((float)(periods [id] + 6 / (id + 1))).ToString () + " " + locale.langdata [13];
+						pradius.text = locale.langdata [8] + ": " + (UnityEngine.Mathf.RoundToInt (radiuses [id] / 10000) * 10).ToString () + "-" +
+							(UnityEngine.Mathf.RoundToInt (radiuses [id] / 10000) * 10 + 10).ToString () + " " + locale.langdata [12];
+						ptostar.text = locale.langdata [9] + ": " + (UnityEngine.Mathf.RoundToInt (tostars [id] / 10000) * 10 - 50).ToString () + "-" +
+						(UnityEngine.Mathf.RoundToInt (tostars [id] / 10000) * 10 + 50).ToString () + " " + locale.langdata [12];
+						pperiod.text = locale.langdata [10] + ": " + UnityEngine.Mathf.RoundToInt (periods [id] - 6 / (id + 1)).ToString () + "-" +
+						UnityEngine.Mathf.RoundToInt (periods [id] + 6 / (id + 1)).ToString () + " " + locale.langdata [13];
 						psila.text = locale.langdata [11] + ": " + (UnityEngine.Mathf.Round (silas [id] * 0.56f * 100) / 100).ToString () + "-" +
 							(UnityEngine.Mathf.Round (silas [id] * 1.39f * 100) / 100).ToString () + " g";
 					} else {
