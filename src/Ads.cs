@@ -68,8 +68,7 @@ public class Ads : MonoBehaviour
 		warning.enabled = false;
 		// CheckRewardAds returns true whenever the device reports a network, even if no video was
 		// shown. So the no-ads canvas opens only when no video is ready and the device is offline.
-		bool shownoads = CheckRewardAds();
-		if (!shownoads)
+		if (!CheckRewardAds())
 		{
 			noads.enabled = true;
 		}

@@ -475,11 +475,9 @@ public class GameOver : MonoBehaviour {
 	public void DoShare() {
 		
 		if (rus) {
-			string ss = "Мой счет в игре Random Space: " + tempscore.ToString() + ". Присоединяйтесь: https://play.google.com/store/apps/details?id=com.example.randomspace";
-			ShareScreenshotWithText(ss);
+			ShareScreenshotWithText("Мой счет в игре Random Space: " + tempscore.ToString() + ". Присоединяйтесь: https://play.google.com/store/apps/details?id=com.example.randomspace");
 		} else {
-			string ss = "My score in Random Space: " + tempscore.ToString() + ". Join me: https://play.google.com/store/apps/details?id=com.example.randomspace";
-			ShareScreenshotWithText(ss);
+			ShareScreenshotWithText("My score in Random Space: " + tempscore.ToString() + ". Join me: https://play.google.com/store/apps/details?id=com.example.randomspace");
 		}
 	}
 

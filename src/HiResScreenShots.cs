@@ -10,8 +10,7 @@ public class HiResScreenShots : MonoBehaviour
 
 	public static string  ScreenShotName()
 	{
-		string strPath = Application.dataPath + "/screenshots/screen_" + DateTime.Now.ToString("dd_HH-mm-ss") + ".png";
-		return strPath;
+		return Application.dataPath + "/screenshots/screen_" + DateTime.Now.ToString("dd_HH-mm-ss") + ".png";
 	}
 
 	// Update is called once per frame

@@ -480,9 +480,7 @@ public class SpaceMap : MonoBehaviour {
 
 	private IEnumerator BlinkMyPlanet()
 	{
-		Color tempcolor = new Color ();
-
-		tempcolor = planets [currentplanet].GetComponent<Renderer> ().material.GetColor ("_EmissionColor");
+		Color tempcolor = planets [currentplanet].GetComponent<Renderer> ().material.GetColor ("_EmissionColor");
 		planets [currentplanet].GetComponent<Renderer> ().material.SetColor ("_EmissionColor", Color.white);
 
 		for (int z = 0; z < 5; z++) {
