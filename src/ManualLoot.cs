@@ -87,10 +87,10 @@ public class ManualLoot : MonoBehaviour {
 
 
 					laststate1 = "nothing";
-					float f = Random.Range(50f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1), 100f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1));
-					if (f + csize1 > cmaxsize1) f = cmaxsize1 - csize1;
-					state1.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(f) + " " + onplanet.locale.langdata [39] + ". " + onplanet.locale.langdata [59];
-					onplanet.planetxml.addorganic [0] += f;
+					float organic = Random.Range(50f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1), 100f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1));
+					if (organic + csize1 > cmaxsize1) organic = cmaxsize1 - csize1;
+					state1.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(organic) + " " + onplanet.locale.langdata [39] + ". " + onplanet.locale.langdata [59];
+					onplanet.planetxml.addorganic [0] += organic;
 					radio1.SetActive (false);
 				
 				}
@@ -99,10 +99,10 @@ public class ManualLoot : MonoBehaviour {
 				else if (laststate1 == "metal" & yes1.isOn) {
 
 					laststate1 = "nothing";
-					float c = Random.Range (50f / (onplanet.spacexml.currentplanet + 1), 100f / (onplanet.spacexml.currentplanet + 1));
-					if (c + csize1 > cmaxsize1) c = cmaxsize1 - csize1;
-					state1.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(c) + " " + onplanet.locale.langdata [38] + ". " + onplanet.locale.langdata [59];
-					onplanet.planetxml.addmetal [0] += c;
+					float metal = Random.Range (50f / (onplanet.spacexml.currentplanet + 1), 100f / (onplanet.spacexml.currentplanet + 1));
+					if (metal + csize1 > cmaxsize1) metal = cmaxsize1 - csize1;
+					state1.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(metal) + " " + onplanet.locale.langdata [38] + ". " + onplanet.locale.langdata [59];
+					onplanet.planetxml.addmetal [0] += metal;
 					radio1.SetActive (false);
 				
 				}
@@ -112,10 +112,10 @@ public class ManualLoot : MonoBehaviour {
 
 						
 					laststate1 = "nothing";
-					float m = Random.Range(30f * (onplanet.spacexml.currentplanet + 1) / 5, 30f * (onplanet.spacexml.currentplanet + 1) / 2);
-					if (m + csize1 > cmaxsize1) m = cmaxsize1 - csize1;
-					state1.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(m) + " " + onplanet.locale.langdata [60] + ". " + onplanet.locale.langdata [59];
-					onplanet.planetxml.addfuel [0] += m;
+					float fuel = Random.Range(30f * (onplanet.spacexml.currentplanet + 1) / 5, 30f * (onplanet.spacexml.currentplanet + 1) / 2);
+					if (fuel + csize1 > cmaxsize1) fuel = cmaxsize1 - csize1;
+					state1.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(fuel) + " " + onplanet.locale.langdata [60] + ". " + onplanet.locale.langdata [59];
+					onplanet.planetxml.addfuel [0] += fuel;
 					radio1.SetActive (false);
 
 				}
@@ -231,10 +231,10 @@ public class ManualLoot : MonoBehaviour {
 
 
 					laststate2 = "nothing";
-					float f = Random.Range(50f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1), 100f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1));
-					if (f + csize2 > cmaxsize2) f = cmaxsize2 - csize2;
-					state2.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(f) + " " + onplanet.locale.langdata [39] + ". " + onplanet.locale.langdata [59];
-					onplanet.planetxml.addorganic [1] += f;
+					float organic = Random.Range(50f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1), 100f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1));
+					if (organic + csize2 > cmaxsize2) organic = cmaxsize2 - csize2;
+					state2.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(organic) + " " + onplanet.locale.langdata [39] + ". " + onplanet.locale.langdata [59];
+					onplanet.planetxml.addorganic [1] += organic;
 					radio2.SetActive (false);
 
 				}
@@ -243,10 +243,10 @@ public class ManualLoot : MonoBehaviour {
 				else if (laststate2 == "metal" & yes2.isOn) {
 
 					laststate2 = "nothing";
-					float c = Random.Range (50f / (onplanet.spacexml.currentplanet + 1), 100f / (onplanet.spacexml.currentplanet + 1));
-					if (c + csize2 > cmaxsize2) c = cmaxsize2 - csize2;
-					state2.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(c) + " " + onplanet.locale.langdata [38] + ". " + onplanet.locale.langdata [59];
-					onplanet.planetxml.addmetal [1] += c;
+					float metal = Random.Range (50f / (onplanet.spacexml.currentplanet + 1), 100f / (onplanet.spacexml.currentplanet + 1));
+					if (metal + csize2 > cmaxsize2) metal = cmaxsize2 - csize2;
+					state2.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(metal) + " " + onplanet.locale.langdata [38] + ". " + onplanet.locale.langdata [59];
+					onplanet.planetxml.addmetal [1] += metal;
 					radio2.SetActive (false);
 
 				}
@@ -256,10 +256,10 @@ public class ManualLoot : MonoBehaviour {
 
 
 					laststate2 = "nothing";
-					float m = Random.Range(30f * (onplanet.spacexml.currentplanet + 1) / 5, 30f * (onplanet.spacexml.currentplanet + 1) / 2);
-					if (m + csize2 > cmaxsize2) m = cmaxsize2 - csize2;
-					state2.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(m) + " " + onplanet.locale.langdata [60] + ". " + onplanet.locale.langdata [59];
-					onplanet.planetxml.addfuel [1] += m;
+					float fuel = Random.Range(30f * (onplanet.spacexml.currentplanet + 1) / 5, 30f * (onplanet.spacexml.currentplanet + 1) / 2);
+					if (fuel + csize2 > cmaxsize2) fuel = cmaxsize2 - csize2;
+					state2.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(fuel) + " " + onplanet.locale.langdata [60] + ". " + onplanet.locale.langdata [59];
+					onplanet.planetxml.addfuel [1] += fuel;
 					radio2.SetActive (false);
 
 				}
@@ -374,10 +374,10 @@ public class ManualLoot : MonoBehaviour {
 
 
 					laststate3 = "nothing";
-					float f = Random.Range(50f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1), 100f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1));
-					if (f + csize3 > cmaxsize3) f = cmaxsize3 - csize3;
-					state3.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(f) + " " + onplanet.locale.langdata [39] + ". " + onplanet.locale.langdata [59];
-					onplanet.planetxml.addorganic [2] += f;
+					float organic = Random.Range(50f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1), 100f / (Mathf.Abs (onplanet.spacexml.currentplanet - 3) + 1));
+					if (organic + csize3 > cmaxsize3) organic = cmaxsize3 - csize3;
+					state3.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(organic) + " " + onplanet.locale.langdata [39] + ". " + onplanet.locale.langdata [59];
+					onplanet.planetxml.addorganic [2] += organic;
 					radio3.SetActive (false);
 
 				}
@@ -386,10 +386,10 @@ public class ManualLoot : MonoBehaviour {
 				else if (laststate3 == "metal" & yes3.isOn) {
 
 					laststate3 = "nothing";
-					float c = Random.Range (50f / (onplanet.spacexml.currentplanet + 1), 100f / (onplanet.spacexml.currentplanet + 1));
-					if (c + csize3 > cmaxsize3) c = cmaxsize3 - csize3;
-					state3.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(c) + " " + onplanet.locale.langdata [38] + ". " + onplanet.locale.langdata [59];
-					onplanet.planetxml.addmetal [2] += c;
+					float metal = Random.Range (50f / (onplanet.spacexml.currentplanet + 1), 100f / (onplanet.spacexml.currentplanet + 1));
+					if (metal + csize3 > cmaxsize3) metal = cmaxsize3 - csize3;
+					state3.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(metal) + " " + onplanet.locale.langdata [38] + ". " + onplanet.locale.langdata [59];
+					onplanet.planetxml.addmetal [2] += metal;
 					radio3.SetActive (false);
 
 				}
@@ -398,10 +398,10 @@ public class ManualLoot : MonoBehaviour {
 				else if (laststate3 == "fuel" & yes3.isOn) {
 
 					laststate3 = "nothing";
-					float m = Random.Range(30f * (onplanet.spacexml.currentplanet + 1) / 5, 30f * (onplanet.spacexml.currentplanet + 1) / 2);
-					if (m + csize3 > cmaxsize3) m = cmaxsize3 - csize3;
-					state3.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(m) + " " + onplanet.locale.langdata [60] + ". " + onplanet.locale.langdata [59];
-					onplanet.planetxml.addfuel [2] += m;
+					float fuel = Random.Range(30f * (onplanet.spacexml.currentplanet + 1) / 5, 30f * (onplanet.spacexml.currentplanet + 1) / 2);
+					if (fuel + csize3 > cmaxsize3) fuel = cmaxsize3 - csize3;
+					state3.text = onplanet.locale.langdata [58] + " " + Mathf.RoundToInt(fuel) + " " + onplanet.locale.langdata [60] + ". " + onplanet.locale.langdata [59];
+					onplanet.planetxml.addfuel [2] += fuel;
 					radio3.SetActive (false);
 
 				}

@@ -430,8 +430,8 @@ public class PlayerMoves : MonoBehaviour
     {
         onplanet.click.Play();
         Cancel();
-        int a = UnityEngine.Random.Range(1, 5);
-        switch (a)
+        int dancetype = UnityEngine.Random.Range(1, 5);
+        switch (dancetype)
         {
             case 1:
                 track = 0;
@@ -446,7 +446,7 @@ public class PlayerMoves : MonoBehaviour
                 track = 2;
                 break;
         }
-        StartCoroutine(WalkTo(point1, Dance(a)));
+        StartCoroutine(WalkTo(point1, Dance(dancetype)));
         BlockButtons(true);
     }
     /// <summary>
