@@ -35,7 +35,6 @@ public class MainMenu : MonoBehaviour {
 	AudioSource music;
 	bool soundson = false;
 	bool musicon = false;
-	static System.Action<bool> qs = null;
 
 	WaitForSeconds wait = new WaitForSeconds(0.05f);
 

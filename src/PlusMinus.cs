@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
-using System.Collections.Generic;
 
 
 public class PlusMinus : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
@@ -14,9 +13,6 @@ public class PlusMinus : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     public SpaceMap spacemap;
     bool status;
     float oneclick;
-
-    static Dictionary<string, int> rg;
-    static Dictionary<string, int> rh;
 
     void Update()
     {
